@@ -360,7 +360,7 @@ public class GCard
         }
         return p;
     }
-    public static byte SCore(List<byte> build, bool bFirstBuilder)
+    public static byte SCore(List<byte> build, bool bFirstBuilder = false)
     {
         int s = 0;
         if (GCard.Has5TypeBuilding(build))

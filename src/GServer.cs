@@ -370,11 +370,11 @@ public class GServer : MonoBehaviour
             m_StealedRole= (byte)GRole.eTYPE.NONE;
             m_CurrentRole = (byte)GRole.eTYPE.NONE;
             
-            // Whoever held the role checked here goes first next round; if neither held it, the
+            // Whoever held the King goes first next round; if neither held it, the
             // last first actor stays.
-            if (m_Players[0].m_Role.Contains((byte)GRole.eTYPE._3_THIEF))
+            if (m_Players[0].m_Role.Contains((byte)GRole.eTYPE._4_KING))
                 m_firstActorNr = 0;
-            else if (m_Players[1].m_Role.Contains((byte)GRole.eTYPE._3_THIEF))
+            else if (m_Players[1].m_Role.Contains((byte)GRole.eTYPE._4_KING))
                 m_firstActorNr = 1;
       
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIProgressBar : MonoBehaviour
+{
+    public float fillAmount = 1f;
+}
