@@ -310,8 +310,8 @@ public class GCitadel : MonoBehaviour {
 				GPlayer owner = players[(byte)param[(byte)2]];
 				byte destroyedCard = (byte)param[(byte)3];
 				owner.AddCard(destroyedCard);
-				// Key 3 serves as both the returned card and the gold value here.
-				owner.SetGold((byte)param[(byte)3]);
+				// Key 4 is the owner's gold after paying for the card.
+				owner.SetGold((byte)param[(byte)4]);
 
 				if (!owner.IsUser) {
 					Instance.ui_Warning.Set(GLangauge.TEXT(GLangauge.eCODE.USE_GRAVES));

@@ -436,7 +436,7 @@ public class GServer : MonoBehaviour
                 showCount = 3;
             }
 
-            if (m_CurrentRole == (byte)GRole.eTYPE._6_MERCHANT)
+            if (m_CurrentRole == (byte)GRole.eTYPE._7_ARCHITECT)
             {
                 SendServerEvt(eGAME_SERVER_EVT.PLAY_ROLE_START, m_CurrentRole, m_Deck.LookCard(showCount), drawCard.ToArray() );
             }
