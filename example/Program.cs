@@ -34,6 +34,7 @@ public static class Program
             Host.Frame(STEP);
             if (Time.time >= holdUntil && lines.TryTake(out var line))
             {
+                Console.WriteLine("> " + line);
                 var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 try
                 {

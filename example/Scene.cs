@@ -63,8 +63,8 @@ public static class Scene
         citadel.rescBuildEffect = Effect("BuildEffect", "Image");
         citadel.rescRoundStart = Effect("RoundStart", "Banner");
         Label("Text", ((GameObject)citadel.rescRoundStart).transform.GetChild(0), "");
-        citadel.rescRoleStart = Effect("RoleStart", "Role", "Icon", "+Count");
-        citadel.rescThief = Effect("ThiefEffect", "Image", "+You stole the gold", "+Your gold was stolen");
+        citadel.rescRoleStart = Effect("RoleStart", "Role", "Icon", "Count:");
+        citadel.rescThief = Effect("ThiefEffect", "Image", "Stole:You stole the gold", "Robbed:Your gold was stolen");
         citadel.rescDestroy = Effect("DestroyEffect", "Image");
         citadel.rescEmoticon = Effect("EmoticonEffect", "Image");
         citadel.rescResult = Result();
@@ -79,6 +79,7 @@ public static class Scene
         order.ui_Killed = Img("Killed", view.transform, Resources.Load<Sprite>("Killed")).gameObject;
         order.ui_Stealed = Img("Stealed", view.transform, Resources.Load<Sprite>("Stealed")).gameObject;
         order.ui_TurnEnd = Label("Button_TurnEnd", view.transform, "Turn End").gameObject;
+        order.ui_TurnEnd.SetActive(false);
         order.ui_CurrentRole = Img("CurrentRole", view.transform, Resources.Load<Sprite>("CurrentRole")).transform;
         order.ui_Crown = Img("Crown", view.transform, Resources.Load<Sprite>("Crown")).gameObject.AddComponent<SM_ScaleAni>();
         Label("Button_Rule", view.transform, "Rule");
@@ -172,10 +173,11 @@ public static class Scene
     static GameObject Effect(string name, params string[] children)
     {
         var e = Host.Prefab(new GameObject(name));
-        e.AddComponent<GDestroySelf>().delay = 1.5f;
+        e.AddComponent<GDestroySelf>().delay = 2f;
         foreach (var c in children)
         {
-            if (c.StartsWith("+")) Label(c.Substring(1), e.transform, c.Substring(1));
+            var label = c.Split(':');
+            if (label.Length == 2) Label(label[0], e.transform, label[1]);
             else Img(c, e.transform, null);
         }
         return e;

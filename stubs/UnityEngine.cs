@@ -39,6 +39,7 @@ namespace UnityEngine
         public static GameObject Prefab(GameObject go)
         {
             go.prefab = true;
+            roots.Remove(go);
             return go;
         }
 
@@ -172,7 +173,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     var ft = f.FieldType;
                     var v = f.GetValue(src);
                     if (ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft))
@@ -304,7 +305,8 @@ namespace UnityEngine
                     m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 methods[key] = m;
             }
-            m?.Invoke(this, null);
+            try { m?.Invoke(this, null); }
+            catch (TargetInvocationException e) { Host.Print("Exception: " + e.InnerException); }
         }
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
