@@ -63,9 +63,8 @@ public class GAI : MonoBehaviour {
         int jumun_count = 0;
         int count = 0;
         GRole.eTYPE jumun = GCard.MostGoldBuilding(list, AI.m_Build, out jumun_count);
-        // Both this call and the one above pass the computer player's own buildings, so jumun_op
-        // and count come from the same data as jumun.
-        GRole.eTYPE jumun_op = GCard.MostGoldBuilding(list, AI.m_Build, out count);
+        // jumun_op and count are the opponent's strongest income role, from its buildings.
+        GRole.eTYPE jumun_op = GCard.MostGoldBuilding(list, Opponent.m_Build, out count);
 
         // The order of the rules is the priority: the first one that matches wins, and later rules
         // never override it.
@@ -238,6 +237,7 @@ public class GAI : MonoBehaviour {
                 else if (list.Contains(3) && GServer.Instance.m_firstActorNr == 1)
                     pop = 3;
             }
+            droppedRole.Add(pop);
             AICommand(eOP_GAME.SELECT_CHAR, i, pop);
         }
     }
@@ -540,8 +540,8 @@ public class GAI : MonoBehaviour {
     }
 
     /// <summary>
-    /// With four types built, the first loop type the computer already has gets the biggest card.
-    /// Only types 0..4 are checked.
+    /// With four types built, the first loop type the computer does not have yet gets the biggest
+    /// card. Only types 0..4 are checked.
     /// </summary>
     public GCard.eCARD SelectCardToComplete5Type()
     {
@@ -549,7 +549,7 @@ public class GAI : MonoBehaviour {
         {
             for (GCard.eTYPE i = GCard.eTYPE.BISHOP; (int)i < 5; i++)
             {
-                if(GCard.CardCount(AI.m_Build, i) > 0)
+                if(GCard.CardCount(AI.m_Build, i) == 0)
                 {
                     return BiggestCardToBuild(i);
                 }

@@ -9,8 +9,12 @@ public static class Match
     public static GCitadel Game { get { return GCitadel.Instance; } }
     public static GPlayer User { get { return GCitadel.Instance.pUser; } }
 
+    /// <summary>Called on every frame that Until runs.</summary>
+    public static Action Watch;
+
     public static void Start(int level, int seed)
     {
+        Watch = null;
         UnityEngine.Random.InitState(seed);
         Scene.Build("Alice");
         Engine.Printed.Clear();
@@ -30,6 +34,7 @@ public static class Match
     {
         for (float t = 0; !cond(); t += 0.1f)
         {
+            Watch?.Invoke();
             Assert.True(t < max, "timed out\n" + Scene.Screen() + string.Join("\n", Engine.Printed.TakeLast(30)));
             Host.Frame(0.1f);
         }
