@@ -15,6 +15,7 @@ public static class Program
 
     public static void Main(string[] args)
     {
+        GNetwork.ServerAddress = Environment.GetEnvironmentVariable("GAME_SERVER") ?? GNetwork.ServerAddress;
         Scene.Build(args.Length > 0 ? args[0] : "Player");
 
         var lines = new BlockingCollection<string>();

@@ -34,6 +34,9 @@ public static class Scene
         Label("Button_AI0", lobby.transform, "Practice: Basic");
         Label("Button_AI1", lobby.transform, "Practice: Normal");
         Label("Button_AI2", lobby.transform, "Practice: Expert");
+        Label("Button_Login", lobby.transform, "Sign in");
+        Label("Button_Normal", lobby.transform, "Match: Normal");
+        Label("Button_Expert", lobby.transform, "Match: Expert");
         lobby.ui_Matching = Label("Matching", lobby.transform, "Matching...").gameObject;
         lobby.ui_Matching.SetActive(false);
 

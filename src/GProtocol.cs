@@ -49,6 +49,9 @@ public enum eOP_ETC : byte
     GET_SERVER_STATE = 0,
     CHAT,
     GAME_RESULT,
+    // Asks the server for a match: the game type and the player's name. The answer holds the host's
+    // name, the guest's name (null when nobody came within the wait) and the type.
+    MATCH,
 }
 
 /// <summary>

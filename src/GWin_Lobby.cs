@@ -26,6 +26,37 @@ public class GWin_Lobby : MonoBehaviour
         GServer.Instance.GameStart(m_strNickName, "Computer");
     }
 
+    /// <summary>
+    /// Asks the game server for a match of the type (NORMAL or EXPERT).
+    /// </summary>
+    public void OnClick_Match(int type)
+    {
+        ui_Matching.SetActive(true);
+        GNetPeer.Instance.OpETC(eOP_ETC.MATCH, (byte)type, m_strNickName);
+    }
+
+    /// <summary>
+    /// The server's answer: a match between host and guest, run by the host's program, or, when
+    /// nobody came, a ranked match against the computer.
+    /// </summary>
+    public void OnMatch(string host, string guest, eGAME_TYPE type)
+    {
+        if (guest == null)
+        {
+            GameObject ranked = GResource.Instance.CreateGame(eGAME_TYPE.NORMAL_AI);
+            ranked.AddComponent<GServer>();
+            ranked.AddComponent<GAI>().m_Type = GAI.eTYPE.NORMAL;
+            GServer.Instance.GameStart(m_strNickName, "Computer");
+            return;
+        }
+        GameObject game = GResource.Instance.CreateGame(type);
+        if (host == m_strNickName)
+        {
+            game.AddComponent<GServer>();
+            GServer.Instance.GameStart(host, guest);
+        }
+    }
+
     public void SetRP(int rp)
     {
         m_RP = rp;

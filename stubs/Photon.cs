@@ -200,6 +200,7 @@ namespace ExitGames.Client.Photon
                 return true;
             }
             catch (IOException) { return false; }
+            catch (ObjectDisposedException) { return false; }
         }
     }
 }

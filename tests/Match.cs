@@ -15,6 +15,7 @@ public static class Match
     public static void Start(int level, int seed)
     {
         Watch = null;
+        GNetPeer.Instance = null;
         UnityEngine.Random.InitState(seed);
         Scene.Build("Alice");
         Engine.Printed.Clear();
@@ -35,6 +36,7 @@ public static class Match
         for (float t = 0; !cond(); t += 0.1f)
         {
             Watch?.Invoke();
+            if (GNetPeer.Instance != null) System.Threading.Thread.Sleep(5);
             Assert.True(t < max, "timed out\n" + Scene.Screen() + string.Join("\n", Engine.Printed.TakeLast(30)));
             Host.Frame(0.1f);
         }
