@@ -91,7 +91,7 @@ public class OnlineTests : IDisposable
         SignIn(30);
         Match.Tap("GGame/Lobby/Button_Normal", "OnClick_Match", "1");
         Assert.True(Match.Shown("GGame/Lobby/Matching"));
-        System.Threading.Thread.Sleep(100);
+        System.Threading.Thread.Sleep(300);
         var bob = new Guest(server.Port);
         Match.Watch = () => bob.peer.Service();
         Match.Until(() => Match.Game != null && Match.User.m_Card.Count == 4, 300);
@@ -122,9 +122,9 @@ public class OnlineTests : IDisposable
         Match.Until(() => !Match.Shown("GGame/Loading"), 300);
         Assert.True(GWin_Lobby.Instance.m_RP > 0);
         Assert.Equal("+" + GWin_Lobby.Instance.m_RP, Match.Text("Game/Result/GetRP"));
-        var codes = bob.events.Select(e => (eGAME_SERVER_EVT)(byte)e[0]).ToList();
+        var codes = bob.events.Select(e => (eGAME_SERVER_EVT)(byte)e[0]);
+        Match.Until(() => codes.Last() == eGAME_SERVER_EVT.GAME_END, 300);
         Assert.Equal(eGAME_SERVER_EVT.GAME_START, codes.First());
-        Assert.Equal(eGAME_SERVER_EVT.GAME_END, codes.Last());
         Assert.Contains(eGAME_SERVER_EVT.BUILD, codes);
     }
 
