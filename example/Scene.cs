@@ -261,10 +261,9 @@ public static class Scene
         {
             foreach (var target in t.gameObject.GetComponents<Component>().Concat(new object[] { t.gameObject }))
             {
-                var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1))
-                    ?? target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(x => x.Name == method && arg == null && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(Transform));
+                var m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(x => x.Name == method)
+                    .FirstOrDefault(x => x.GetParameters().Length == (arg == null ? 0 : 1)
+                        || arg == null && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(Transform));
                 if (m == null) continue;
                 var ps = m.GetParameters();
                 m.Invoke(target, ps.Length == 0 ? null : new[] { Argument(arg, ps[0].ParameterType, go) });

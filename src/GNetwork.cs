@@ -23,11 +23,6 @@ public class GNetwork : MonoBehaviour, IPhotonPeerListener
         GNetPeer.Instance.Service();
     }
 
-    public void DebugReturn(DebugLevel level, string message)
-    {
-        Debug.Log(message);
-    }
-
     public void OnStatusChanged(StatusCode statusCode)
     {
         if (statusCode == StatusCode.Connect)

@@ -15,8 +15,6 @@ namespace ExitGames.Client.Photon
 
     public enum StatusCode { Connect, Disconnect, ExceptionOnConnect }
 
-    public enum DebugLevel { ERROR, WARNING, INFO }
-
     public class OperationResponse
     {
         public byte OperationCode;
@@ -31,7 +29,6 @@ namespace ExitGames.Client.Photon
 
     public interface IPhotonPeerListener
     {
-        void DebugReturn(DebugLevel level, string message);
         void OnOperationResponse(OperationResponse operationResponse);
         void OnStatusChanged(StatusCode statusCode);
         void OnEvent(EventData eventData);

@@ -108,8 +108,6 @@ namespace UnityEngine
         public string name;
         internal bool destroyed;
 
-        public override string ToString() { return name; }
-
         public override bool Equals(object o) { return this == o as Object; }
 
         public override int GetHashCode() { return base.GetHashCode(); }
@@ -322,7 +320,7 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion localRotation = Quaternion.identity;
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_Parent; } }
 
         public Vector3 position
         {
@@ -385,8 +383,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-
-        public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
     }
 
     public struct Vector2
@@ -402,7 +398,7 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x, y, z, w;
+        public float w;
 
         public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
     }
@@ -481,16 +477,10 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    /// <summary>Kept in memory for the run.</summary>
+    /// <summary>Nothing is stored on this device, and the scripts write no key.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-
-        public static void SetInt(string key, int value) { values[key] = value; }
-
-        public static void DeleteAll() { values.Clear(); }
+        public static bool HasKey(string key) { return false; }
     }
 
     public static class Social

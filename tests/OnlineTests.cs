@@ -40,7 +40,6 @@ public class OnlineTests : IDisposable
             peer.Connect("127.0.0.1:" + port, "Game");
         }
 
-        public void DebugReturn(DebugLevel level, string message) { }
         public void OnOperationResponse(OperationResponse r) { }
 
         public void OnStatusChanged(StatusCode s)
