@@ -210,10 +210,18 @@ public class MatchTests
         Assert.Equal(GLangauge.TEXT(GLangauge.eCODE.CARD_OBSERVATORY), Match.Text("Game/MyCard/Special/Text"));
         Match.Tap("Game/MyCard/Special/Button_Build", "OnClick_BuildSpecial");
         Assert.Equal(new byte[] { (byte)C.OBSERVATORY }, Match.User.m_Build);
-        // The Observatory shows three cards to choose from.
+        // The Observatory shows three cards to choose from, and the Library keeps two.
         Match.Tap("Game/Button_TurnEnd", "OnClick_TurnEnd");
         Match.UntilIncome();
         Assert.Equal(3, GCitadel.Instance.ui_SelectGet.card.Length);
+        Match.Give(Match.User, 0, new[] { C.BAR }, C.OBSERVATORY, C.LIBRARY);
+        Match.Tap("Game/SelectGet/Choice/Button_Card", "OnClick_GoldOrCard", "false");
+        Assert.True(Match.Shown("Game/SelectGet/Card2"));
+        Match.Tap("Game/SelectGet/Card0", "OnClick_SelectCard", "0");
+        Assert.True(Match.Shown("Game/SelectGet"));
+        Match.Tap("Game/SelectGet/Card2", "OnClick_SelectCard", "2");
+        var shown = GCitadel.Instance.ui_SelectGet.card;
+        Assert.Equal(new[] { C.BAR, (C)shown[0], (C)shown[2] }, Match.User.m_Card);
     }
 
     [Fact]
