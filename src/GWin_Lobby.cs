@@ -20,9 +20,14 @@ public class GWin_Lobby : MonoBehaviour
     /// </summary>
     public void OnClick_AI(int level)
     {
-        GameObject game = GResource.Instance.CreateGame(eGAME_TYPE.AI);
+        StartWithComputer(eGAME_TYPE.AI, (GAI.eTYPE)level);
+    }
+
+    void StartWithComputer(eGAME_TYPE type, GAI.eTYPE level)
+    {
+        GameObject game = GResource.Instance.CreateGame(type);
         game.AddComponent<GServer>();
-        game.AddComponent<GAI>().m_Type = (GAI.eTYPE)level;
+        game.AddComponent<GAI>().m_Type = level;
         GServer.Instance.GameStart(m_strNickName, "Computer");
     }
 
@@ -43,10 +48,7 @@ public class GWin_Lobby : MonoBehaviour
     {
         if (guest == null)
         {
-            GameObject ranked = GResource.Instance.CreateGame(eGAME_TYPE.NORMAL_AI);
-            ranked.AddComponent<GServer>();
-            ranked.AddComponent<GAI>().m_Type = GAI.eTYPE.NORMAL;
-            GServer.Instance.GameStart(m_strNickName, "Computer");
+            StartWithComputer(eGAME_TYPE.NORMAL_AI, GAI.eTYPE.NORMAL);
             return;
         }
         GameObject game = GResource.Instance.CreateGame(type);

@@ -108,10 +108,6 @@ namespace UnityEngine
         public string name;
         internal bool destroyed;
 
-        public override bool Equals(object o) { return this == o as Object; }
-
-        public override int GetHashCode() { return base.GetHashCode(); }
-
         /// <summary>As in the engine, a destroyed object equals null.</summary>
         public static bool operator ==(Object a, Object b)
         {
