@@ -40,8 +40,12 @@ public static class Scene
         lobby.ui_Matching = Label("Matching", lobby.transform, "Matching...").gameObject;
         lobby.ui_Matching.SetActive(false);
 
-        var rule = Label("window_Rule", root.transform, "Each round both players pick two roles; the roles play in order: " +
-            "take 2 gold or a card, use the role, build. Eight buildings end the game after the round; the higher score wins.");
+        var rule = Localised("window_Rule", root.transform, "Each round both players pick two roles; the roles play in order: " +
+            "take 2 gold or a card, use the role, build. Eight buildings end the game after the round; the higher score wins.",
+            "毎ラウンド、両プレイヤーが役職を2つずつ選びます。役職は順番に行動します：2ゴールドかカード1枚を取り、役職の能力を使い、" +
+            "建物を建てます。建物が8つになるとそのラウンドの後にゲームが終わり、得点の高い方が勝ちます。",
+            "매 라운드 두 플레이어가 캐릭터를 두 개씩 고릅니다. 캐릭터는 순서대로 진행합니다: 2골드나 카드 한 장을 받고, 캐릭터의 능력을 쓰고, " +
+            "건물을 짓습니다. 건물이 8개가 되면 그 라운드가 끝난 뒤 게임이 끝나고, 점수가 높은 쪽이 이깁니다.");
         rule.gameObject.SetActive(false);
         game.ui_Loading = Label("Loading", root.transform, "Loading...").gameObject;
         game.ui_Loading.SetActive(false);
@@ -81,11 +85,11 @@ public static class Scene
         order.ui_Cursor = Img("Cursor", view.transform, Resources.Load<Sprite>("Cursor")).transform;
         order.ui_Killed = Img("Killed", view.transform, Resources.Load<Sprite>("Killed")).gameObject;
         order.ui_Stealed = Img("Stealed", view.transform, Resources.Load<Sprite>("Stealed")).gameObject;
-        order.ui_TurnEnd = Label("Button_TurnEnd", view.transform, "Turn End").gameObject;
+        order.ui_TurnEnd = Localised("Button_TurnEnd", view.transform, "Turn End", "ターン終了", "턴 종료").gameObject;
         order.ui_TurnEnd.SetActive(false);
         order.ui_CurrentRole = Img("CurrentRole", view.transform, Resources.Load<Sprite>("CurrentRole")).transform;
         order.ui_Crown = Img("Crown", view.transform, Resources.Load<Sprite>("Crown")).gameObject.AddComponent<SM_ScaleAni>();
-        Label("Button_Rule", view.transform, "Rule");
+        Localised("Button_Rule", view.transform, "Rule", "ルール", "규칙");
         var emoticons = Obj("Emoticons", view.transform);
         for (int i = 0; i < 6; i++) Img("Emoticon" + i, emoticons.transform, Resources.Load<Sprite>("Emoticon/" + i));
 
@@ -117,8 +121,8 @@ public static class Scene
 
         var selectGet = Obj("SelectGet", view.transform, false).AddComponent<GSelectGet>();
         selectGet.ui_SelectGet = Obj("Choice", selectGet.transform);
-        Label("Button_Gold", selectGet.ui_SelectGet.transform, "2 Gold");
-        Label("Button_Card", selectGet.ui_SelectGet.transform, "Card");
+        Localised("Button_Gold", selectGet.ui_SelectGet.transform, "2 Gold", "2ゴールド", "2골드");
+        Localised("Button_Card", selectGet.ui_SelectGet.transform, "Card", "カード", "카드");
         selectGet.ui_card = new Image[3];
         for (int i = 0; i < 3; i++)
             Img("Check", (selectGet.ui_card[i] = Img("Card" + i, selectGet.transform, null)).transform, Resources.Load<Sprite>("Check"));
@@ -227,6 +231,17 @@ public static class Scene
         return t;
     }
 
+    /// <summary>A label in three languages: GText sets it when it shows.</summary>
+    static Text Localised(string name, Transform parent, string eng, string jap, string kor)
+    {
+        var t = Label(name, parent, eng);
+        var g = t.gameObject.AddComponent<GText>();
+        g.eng = eng;
+        g.jap = jap;
+        g.kor = kor;
+        return t;
+    }
+
     static Image Img(string name, Transform parent, Sprite sprite)
     {
         var i = Obj(name, parent).AddComponent<Image>();
@@ -257,6 +272,8 @@ public static class Scene
     {
         var go = Find(path);
         if (go == null || !go.activeInHierarchy) throw new ArgumentException("no active object at " + path);
+        var button = go.GetComponent<Button>();
+        if (button != null && !button.interactable) throw new ArgumentException("the button at " + path + " is disabled");
         for (var t = go.transform; t != null; t = t.parent)
         {
             foreach (var target in t.gameObject.GetComponents<Component>().Concat(new object[] { t.gameObject }))

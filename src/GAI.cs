@@ -253,7 +253,7 @@ public class GAI : MonoBehaviour {
 
         int count = 0;
         GCard.eCARD my_cheapest = CheapestBuildingToDestroy(AI.m_Build, 0);
-        GRole.eTYPE jumun_op = GCard.MostGoldBuilding(list, AI.m_Build, out count);
+        GRole.eTYPE jumun_op = GCard.MostGoldBuilding(list, Opponent.m_Build, out count);
         byte pop = list[Random.Range(0, list.Count)];
 
         float rand = Random.value;

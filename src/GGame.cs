@@ -13,6 +13,12 @@ public class GGame : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        switch (Application.systemLanguage)
+        {
+            case SystemLanguage.Japanese: GLangauge.m_Selected = GLangauge.eLANGUAGE.JAPAN; break;
+            case SystemLanguage.Korean: GLangauge.m_Selected = GLangauge.eLANGUAGE.KOREA; break;
+            default: GLangauge.m_Selected = GLangauge.eLANGUAGE.ENGLISH; break;
+        }
     }
 
     public void Loading(bool bValue)

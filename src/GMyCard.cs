@@ -93,8 +93,8 @@ public class GMyCard : MonoBehaviour {
 		case GCard.eCARD.LIBRARY: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_LIBRARY); break;
 		case GCard.eCARD.OBSERVATORY: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_OBSERVATORY); break;
 		case GCard.eCARD.MECHANIC_BARRIER: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_MECHANIC_BARRIER); break;
-		// University and Moving Fortress share one description text.
-		case GCard.eCARD.UNIVERSITY: case GCard.eCARD.MOVING_FORTRESS: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_UNIVERSITY); break;
+		case GCard.eCARD.UNIVERSITY: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_UNIVERSITY); break;
+		case GCard.eCARD.MOVING_FORTRESS: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_MOVING_FORTRESS); break;
 		case GCard.eCARD.BATTLE_CRUISER: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_BATTLE_CRUISER); break;
 		case GCard.eCARD.TOWER: ui_SpecialText.text = GLangauge.TEXT(GLangauge.eCODE.CARD_TOWER); break;
 		}

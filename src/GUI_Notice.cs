@@ -12,6 +12,7 @@ public class GUI_Notice : MonoBehaviour
     {
         ui_Text.text = msg;
         gameObject.SetActive(true);
+        CancelInvoke("Hide");
         Invoke("Hide", 2f);
     }
 

@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.SocialPlatforms;
@@ -99,6 +100,8 @@ namespace UnityEngine
             invokes.Add((Time.time + delay, target, method));
             invokes.Sort((a, b) => a.time.CompareTo(b.time));
         }
+
+        internal static void CancelInvoke(MonoBehaviour target, string method) { invokes.RemoveAll(x => ReferenceEquals(x.target, target) && x.method == method); }
 
         internal static void AddDestroy(Object obj, float delay) { destroys.Add((Time.time + delay, obj)); }
     }
@@ -305,6 +308,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
 
+        public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
+
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -433,6 +438,26 @@ namespace UnityEngine
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 
         public static float value { get { return (float)rng.NextDouble(); } }
+    }
+
+    public enum SystemLanguage { English, Japanese, Korean, Unknown }
+
+    public static class Application
+    {
+        /// <summary>The language of the machine's UI culture (LANG on Linux).</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get
+            {
+                switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
+                {
+                    case "en": return SystemLanguage.English;
+                    case "ja": return SystemLanguage.Japanese;
+                    case "ko": return SystemLanguage.Korean;
+                    default: return SystemLanguage.Unknown;
+                }
+            }
+        }
     }
 
     /// <summary>Game time, advanced by Host.Frame.</summary>

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -255,8 +257,11 @@ public class MatchTests
         Match.PlayToEnd();
         Assert.Equal("LOSE", Match.Text("Game/Result/WinLose"));
         Assert.False(Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable);
+        Assert.Throws<ArgumentException>(() => Scene.Tap("Game/Result/Button_Exit", "OnClick_GameEnd"));
         Match.Until(() => Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable);
         Assert.Contains("Ad: interstitial shown", Engine.Printed);
+        Match.Tap("Game/Result/Button_Exit", "OnClick_GameEnd");
+        Assert.True(Match.Shown("GGame/Lobby"));
     }
 
     [Theory]
@@ -283,6 +288,40 @@ public class MatchTests
         Host.Frame(2f);
         Match.Tap("Game/Emoticons/Emoticon3", "OnClick_Emoticon");
         Assert.True(Match.Shown("Game/EmoticonEffect"));
+    }
+
+    [Fact]
+    public void AWarningShownAgainStaysTwoSecondsAfterTheLastTap()
+    {
+        Started();
+        Host.Frame(3f);
+        Match.Tap("Game/Emoticons/Emoticon0", "OnClick_Emoticon");
+        Match.Tap("Game/Emoticons/Emoticon1", "OnClick_Emoticon");
+        Host.Frame(1.5f);
+        Match.Tap("Game/Emoticons/Emoticon1", "OnClick_Emoticon");
+        Host.Frame(1.5f);
+        Assert.Equal("Emotion is allowed once every 3 seconds", Warning);
+        Host.Frame(0.5f);
+        Assert.Null(Warning);
+    }
+
+    [Fact]
+    public void TheTextsFollowTheMachinesLanguage()
+    {
+        var culture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("ko-KR");
+        try
+        {
+            Started();
+            Assert.Equal("규칙", Match.Text("Game/Button_Rule"));
+            Match.UntilUserPlays(R._5_BISHOP);
+            Match.Give(Match.User, 0, new[] { C.MOVING_FORTRESS, C.BAR });
+            Match.Tap("Game/MyCard/Cards/Card0", "OnClick_Card");
+            Assert.StartsWith("움직이는요새", Match.Text("Game/MyCard/Special/Text"));
+            Match.Tap("Game/MyCard/Cards/Card1", "OnClick_Card");
+            Assert.Equal("골드가 부족합니다", Warning);
+        }
+        finally { CultureInfo.CurrentUICulture = culture; }
     }
 
     [Fact]

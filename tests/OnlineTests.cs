@@ -4,6 +4,7 @@ using System.Linq;
 using ExitGames.Client.Photon;
 using Xunit;
 using C = GCard.eCARD;
+using R = GRole.eTYPE;
 
 /// <summary>Sign-in and matches through the game server stand-in, started in the test.</summary>
 public class OnlineTests : IDisposable
@@ -135,6 +136,20 @@ public class OnlineTests : IDisposable
         Match.Until(() => Match.Shown("Game/Result"), 300);
         Assert.Equal(("WIN", "Disconnect", "+700"), (Match.Text("Game/Result/WinLose"), Match.Text("Game/Result/Opponent/Score"), Match.Text("Game/Result/GetRP")));
         Assert.Equal(700, GWin_Lobby.Instance.m_RP);
+    }
+
+    [Fact]
+    public void TheRankedComputerPutsAsideTheOpponentsBestIncomeRole()
+    {
+        SignIn(0.1);
+        UnityEngine.Random.InitState(1);
+        Match.Tap("GGame/Lobby/Button_Normal", "OnClick_Match", "1");
+        Match.Until(() => Match.Game != null && Match.User.m_Card.Count == 4, 300);
+        Match.Give(Match.User, 2, new C[0], C.MARKET, C.WHARF, C.HARBOR);
+        Match.Give(Match.Game.pOpponent, 2, new C[0], C.PALACE, C.PENTHOUSE, C.COUNTRY_HOUSE);
+        Match.PlayUntil(() => Match.Game.round == 2);
+        Assert.Equal(7, GServer.Instance.m_RoleSelector.list.Count);
+        Assert.DoesNotContain((byte)R._6_MERCHANT, GServer.Instance.m_RoleSelector.list);
     }
 
     [Fact]
