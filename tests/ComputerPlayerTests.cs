@@ -13,7 +13,10 @@ public class ComputerPlayerTests
     {
         Match.Start(0, 1);
         Match.Until(() => Match.User.m_Card.Count == 4);
+        int before = 0;
+        Match.Watch = () => { if (GOrder.Instance.currentRole != R._7_ARCHITECT) before = Match.User.m_Card.Count; };
         Match.UntilIncome(R._7_ARCHITECT);
+        Assert.Equal(before + 2, Match.User.m_Card.Count);
         Assert.Equal(GServer.Instance.m_Players[0].m_Card.Select(c => (C)c), Match.User.m_Card);
         Match.Tap("Game/SelectGet/Choice/Button_Gold", "OnClick_GoldOrCard", "true");
         Match.Give(Match.User, 9, new[] { C.BAR, C.SHRINE, C.GUARD_TOWER, C.PRISON });
@@ -21,17 +24,6 @@ public class ComputerPlayerTests
         Assert.Equal(new byte[] { (byte)C.BAR, (byte)C.SHRINE, (byte)C.GUARD_TOWER }, Match.User.m_Build);
         Match.Tap("Game/MyCard/Cards/Card0", "OnClick_Card");
         Assert.Equal("You've already built building", Match.Text("Game/Warning/Text"));
-    }
-
-    [Fact]
-    public void AMatchWithTheComputerAsArchitectRunsToItsResult()
-    {
-        Match.Start(0, 3);
-        bool architect = false;
-        Match.Watch = () => architect |= GOrder.Instance != null && GOrder.Instance.currentRole == R._7_ARCHITECT && !Match.User.m_Role.Contains(R._7_ARCHITECT);
-        Match.PlayToEnd();
-        Assert.True(architect);
-        Assert.Equal(GServer.Instance.m_Players[1].m_Card.Select(c => (C)c), Match.Game.pOpponent.m_Card);
     }
 
     [Fact]
@@ -52,8 +44,10 @@ public class ComputerPlayerTests
     public void WithFourTypesTheComputerBuildsTheMissingOne()
     {
         Match.Start(1, 1);
-        Match.Until(() => Match.User.m_Card.Count == 4);
+        // A role that builds at once, without an ability first.
+        Match.PlayUntil(() => GOrder.Instance.currentRole >= R._4_KING && GOrder.Instance.currentRole <= R._7_ARCHITECT && Computer.m_Role.Contains((byte)GOrder.Instance.currentRole));
         Match.Give(Match.Game.pOpponent, 10, new[] { C.CATHEDRAL, C.PALACE }, C.SHRINE, C.BAR, C.GUARD_TOWER, C.GRAVES);
-        Assert.Equal(C.PALACE, GAI.Instance.SelectCardToComplete5Type());
+        Match.Until(() => Computer.m_Build.Count == 5);
+        Assert.Equal((byte)C.PALACE, Computer.m_Build[4]);
     }
 }

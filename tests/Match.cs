@@ -9,6 +9,9 @@ public static class Match
     public static GCitadel Game { get { return GCitadel.Instance; } }
     public static GPlayer User { get { return GCitadel.Instance.pUser; } }
 
+    /// <summary>Game time that PlayUntil or PlayToEnd may take before the test fails.</summary>
+    const float MATCH_TIME = 1500;
+
     /// <summary>Called on every frame that Until runs.</summary>
     public static Action Watch;
 
@@ -36,7 +39,7 @@ public static class Match
         for (float t = 0; !cond(); t += 0.1f)
         {
             Watch?.Invoke();
-            if (GNetPeer.Instance != null) System.Threading.Thread.Sleep(5);
+            if (GNetPeer.Instance != null) System.Threading.Thread.Sleep(1);
             Assert.True(t < max, "timed out\n" + Scene.Screen() + string.Join("\n", Engine.Printed.TakeLast(30)));
             Host.Frame(0.1f);
         }
@@ -86,8 +89,10 @@ public static class Match
     /// <summary>Plays plain turns, wanting the role, until done holds.</summary>
     public static void PlayUntil(Func<bool> done, GRole.eTYPE wanted = GRole.eTYPE.NONE)
     {
+        float end = Time.time + MATCH_TIME;
         while (true)
         {
+            Assert.True(Time.time < end, "no end in sight\n" + Scene.Screen());
             string what = null;
             Until(() => done() || (what = Waiting()) != null, 300);
             if (done()) return;
@@ -141,8 +146,10 @@ public static class Match
     /// <summary>Plays the user's side with plain choices until the result shows.</summary>
     public static void PlayToEnd()
     {
+        float end = Time.time + MATCH_TIME;
         while (true)
         {
+            Assert.True(Time.time < end, "no end in sight\n" + Scene.Screen());
             switch (Next())
             {
                 case "result": return;

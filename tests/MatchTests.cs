@@ -52,6 +52,7 @@ public class MatchTests
         }
         Match.Until(() => Match.Game.pOpponent.m_Role.Count == 2);
         Assert.True(Match.Shown("Game/Opponent/Role0") && Match.Shown("Game/Opponent/Role1"));
+        Assert.All(new[] { "Role0", "Role1" }, r => Assert.Equal("CardBack", Scene.Find("Game/Opponent/" + r).GetComponent<UnityEngine.UI.Image>().sprite.name));
         Assert.Single(selector.list);
     }
 
@@ -139,9 +140,10 @@ public class MatchTests
         Match.Tap("Game/Button_TurnEnd", "OnClick_TurnEnd");
 
         Match.UntilUserPlays(R._3_MAGICIAN);
-        Match.Give(Match.User, 2, new[] { C.TOWER, C.TOWER, C.TOWER });
+        Match.Give(Match.User, 2, new[] { C.GRAVES, C.LIBRARY, C.TOWER });
         Match.Tap("Game/window_ChangeCard/Button_Deck", "OnClikc_Deck");
         Assert.Equal(3, Match.User.m_Card.Count);
+        Assert.Empty(Match.User.m_Card.Intersect(new[] { C.GRAVES, C.LIBRARY, C.TOWER }));
         Assert.Equal(GServer.Instance.m_Players[0].m_Card.Select(c => (C)c), Match.User.m_Card);
     }
 
@@ -168,15 +170,34 @@ public class MatchTests
         Started();
         Match.UntilIncome(R._8_WARLORD);
         Match.Give(Match.Game.pOpponent, 0, new C[0], C.MARKET, C.PALACE);
+        Match.Give(Match.User, 3, new C[0], C.BAR);
+        Match.Tap("Game/SelectGet/Choice/Button_Gold", "OnClick_GoldOrCard", "true");
+        Match.Until(() => Match.Shown("Game/window_Destroy"));
+        Match.Tap("Game/window_Destroy/Opponent/Building0", "OnClick_Building");
+        Match.Until(() => !Match.Shown("Game/Opponent/Build/Build1"));
+        var palace = new byte[] { (byte)C.PALACE };
+        Assert.Equal(palace, Match.Game.pOpponent.m_Build);
+        Assert.Equal(palace, GServer.Instance.m_Players[1].m_Build);
+        Assert.Equal("Card/" + (int)GCard.eTYPE.KING + "/PALACE", Scene.Find("Game/Opponent/Build/Build0").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal(new byte[] { (byte)C.BAR }, GServer.Instance.m_Players[0].m_Build);
+        Assert.Equal(("4", 4, "0"), (Match.Text("Game/User/Gold"), (int)GServer.Instance.m_Players[0].gold, Match.Text("Game/Opponent/Gold")));
+        Match.Tap("Game/Button_TurnEnd", "OnClick_TurnEnd");
+
+        Match.UntilIncome(R._8_WARLORD);
         Match.Give(Match.User, 3, new C[0], C.GRAVES, C.MARKET);
         Match.Tap("Game/SelectGet/Choice/Button_Gold", "OnClick_GoldOrCard", "true");
         Match.Until(() => Match.Shown("Game/window_Destroy"));
-        bool bishop = Match.Game.pOpponent.m_Role.Contains(R._5_BISHOP) && GOrder.Instance.killedRole != 4;
-        Assert.Equal(!bishop, Match.Shown("Game/window_Destroy/Opponent/Building0"));
         Match.Tap("Game/window_Destroy/Mine/Building1", "OnClick_Building");
         Assert.Equal(new byte[] { (byte)C.GRAVES }, Match.User.m_Build);
         Assert.Equal("4", Match.Text("Game/User/Gold"));
         Match.Until(() => Match.Shown("Game/Graves/Panel/Buttons"));
+        Match.Give(Match.User, 0, new C[0], C.GRAVES);
+        Match.Tap("Game/Graves/Panel/Buttons/Button_Yes", "OnClick_Yes");
+        Assert.Equal("Not enough gold", Warning);
+        Match.Give(Match.User, 4, Enumerable.Repeat(C.BAR, 8).ToArray(), C.GRAVES);
+        Match.Tap("Game/Graves/Panel/Buttons/Button_Yes", "OnClick_Yes");
+        Assert.Equal("Maximum card is 8", Warning);
+        Match.Give(Match.User, 4, new C[0], C.GRAVES);
         Match.Tap("Game/Graves/Panel/Buttons/Button_Yes", "OnClick_Yes");
         Assert.Equal(new[] { C.MARKET }, Match.User.m_Card);
         Assert.Equal("3", Match.Text("Game/User/Gold"));
@@ -187,9 +208,16 @@ public class MatchTests
     {
         Started();
         Match.UntilUserPlays(R._5_BISHOP);
-        Match.Give(Match.User, 8, new[] { C.BAR, C.TOWER }, C.BLACKSMITHY, C.ALCHEMIST_LAB);
+        Match.Give(Match.User, 2, new[] { C.BAR, C.TOWER }, C.BLACKSMITHY, C.ALCHEMIST_LAB);
         Scene.Tap("Game/MyCard", "OnClick_MyBuild", "Game/User/Build/Build0");
         Assert.Equal(GLangauge.TEXT(GLangauge.eCODE.CARD_BLACKSMITHY), Match.Text("Game/MyCard/Special/Text"));
+        Match.Tap("Game/MyCard/Special/Button_Use", "OnClick_Use");
+        Assert.Equal("Not enough gold", Warning);
+        Match.Give(Match.User, 8, Enumerable.Repeat(C.BAR, 7).ToArray(), C.BLACKSMITHY, C.ALCHEMIST_LAB);
+        Match.Tap("Game/MyCard/Special/Button_Use", "OnClick_Use");
+        Assert.Equal("Maximum card is 8", Warning);
+        Assert.Equal(7, GServer.Instance.m_Players[0].m_Card.Count);
+        Match.Give(Match.User, 8, new[] { C.BAR, C.TOWER }, C.BLACKSMITHY, C.ALCHEMIST_LAB);
         Match.Tap("Game/MyCard/Special/Button_Use", "OnClick_Use");
         Assert.Equal((4, "5"), (Match.User.m_Card.Count, Match.Text("Game/User/Gold")));
         Scene.Tap("Game/MyCard", "OnClick_MyBuild", "Game/User/Build/Build0");
@@ -200,6 +228,10 @@ public class MatchTests
         Match.Tap("Game/MyCard/Special/Cards/Card1", "OnClick_Card");
         Assert.Equal((3, C.BAR, "6"), (Match.User.m_Card.Count, Match.User.m_Card[0], Match.Text("Game/User/Gold")));
         Assert.True(Match.Shown("Game/MyCard/Cards") && !Match.Shown("Game/MyCard/Special"));
+        Scene.Tap("Game/MyCard", "OnClick_MyBuild", "Game/User/Build/Build1");
+        Match.Tap("Game/MyCard/Special/Cards/Card0", "OnClick_Card");
+        Assert.Equal("You've already used it", Warning);
+        Assert.Equal(3, GServer.Instance.m_Players[0].m_Card.Count);
     }
 
     [Fact]

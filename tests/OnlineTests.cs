@@ -11,9 +11,13 @@ public class OnlineTests : IDisposable
 {
     GameServer server;
 
-    void SignIn(double matchWait)
+    /// <summary>Signs Alice in to a server stand-in that is started, or stopped at once when open
+    /// is false.</summary>
+    void SignIn(double matchWait, bool open = true)
     {
+        server?.Stop();
         server = new GameServer(0, TimeSpan.FromSeconds(matchWait));
+        if (!open) server.Stop();
         GNetwork.ServerAddress = "127.0.0.1:" + server.Port;
         GNetPeer.Instance = null;
         Match.Watch = null;
@@ -27,16 +31,19 @@ public class OnlineTests : IDisposable
 
     public void Dispose() { server?.Stop(); }
 
-    /// <summary>The guest's network side: joins, asks for a match, picks the first roles offered,
-    /// takes gold and ends its turns at once.</summary>
-    class Guest : IPhotonPeerListener
+    /// <summary>The other player's network side: joins, asks for a match and keeps what reaches it.
+    /// As the guest it picks the first roles offered, takes gold and ends its turns at once.</summary>
+    class Bob : IPhotonPeerListener
     {
         public readonly PhotonPeer peer;
-        public readonly List<Dictionary<byte, object>> events = new List<Dictionary<byte, object>>();
+        public readonly List<EventData> events = new List<EventData>();
         readonly List<byte> roles = new List<byte>();
+        readonly eGAME_TYPE type;
+        public bool asked;
 
-        public Guest(int port)
+        public Bob(int port, eGAME_TYPE type = eGAME_TYPE.NORMAL)
         {
+            this.type = type;
             peer = new PhotonPeer(this, ConnectionProtocol.Tcp);
             peer.Connect("127.0.0.1:" + port, "Game");
         }
@@ -47,13 +54,20 @@ public class OnlineTests : IDisposable
         {
             if (s != StatusCode.Connect) return;
             peer.OpCustom(255, new Dictionary<byte, object> { { 0, "Bob" }, { 1, 0.04f } }, true);
-            peer.OpCustom((byte)eOPERATION_CODE.opETC, new Dictionary<byte, object> { { 0, eOP_ETC.MATCH }, { 1, (byte)eGAME_TYPE.NORMAL }, { 2, "Bob" } }, true);
+            Ask(type);
+        }
+
+        public void Ask(eGAME_TYPE t)
+        {
+            peer.OpCustom((byte)eOPERATION_CODE.opETC, new Dictionary<byte, object> { { 0, eOP_ETC.MATCH }, { 1, (byte)t }, { 2, "Bob" } }, true);
+            asked = true;
         }
 
         public void OnEvent(EventData e)
         {
+            events.Add(e);
             var p = e.Parameters;
-            events.Add(p);
+            if (e.Code != 2) return;
             switch ((eGAME_SERVER_EVT)(byte)p[0])
             {
                 case eGAME_SERVER_EVT.NEW_ROUND:
@@ -65,8 +79,8 @@ public class OnlineTests : IDisposable
                     break;
                 case eGAME_SERVER_EVT.PLAY_ROLE_START:
                     if (!roles.Contains((byte)p[1])) break;
-                    Send(eOP_GAME.SELECT_GET_GOLD);
-                    Send(eOP_GAME.TURN_END);
+                    Send(1, (byte)eOP_GAME.SELECT_GET_GOLD, (byte)1);
+                    Send(1, (byte)eOP_GAME.TURN_END, (byte)1);
                     break;
             }
         }
@@ -75,36 +89,91 @@ public class OnlineTests : IDisposable
         {
             roles.Add(offered[0]);
             bool single = offered.Length == 7 || offered.Length == 2;
-            Send(eOP_GAME.SELECT_CHAR, offered[0], single ? (byte)255 : offered[1]);
+            Send(1, (byte)eOP_GAME.SELECT_CHAR, (byte)1, offered[0], single ? (byte)255 : offered[1]);
         }
 
-        void Send(eOP_GAME cmd, params object[] args)
+        /// <summary>Sends with code 1 (a command) or 2 (an event), the values from key 0 on.</summary>
+        public void Send(byte code, params object[] values)
         {
-            var p = new Dictionary<byte, object> { { 0, (byte)cmd }, { 1, (byte)1 } };
-            for (int i = 0; i < args.Length; i++) p[(byte)(i + 2)] = args[i];
-            peer.OpCustom(1, p, true);
+            var p = new Dictionary<byte, object>();
+            for (int i = 0; i < values.Length; i++) p[(byte)i] = values[i];
+            peer.OpCustom(code, p, true);
         }
     }
 
-    Guest StartOnlineMatch()
+    Bob StartOnlineMatch()
     {
         SignIn(30);
         Match.Tap("GGame/Lobby/Button_Normal", "OnClick_Match", "1");
         Assert.True(Match.Shown("GGame/Lobby/Matching"));
         System.Threading.Thread.Sleep(300);
-        var bob = new Guest(server.Port);
+        var bob = new Bob(server.Port);
         Match.Watch = () => bob.peer.Service();
         Match.Until(() => Match.Game != null && Match.User.m_Card.Count == 4, 300);
         return bob;
     }
 
+    /// <summary>Bob asks first and hosts; the program asks second and gets the match as the guest.
+    /// Bob's GAME_START seats Alice second.</summary>
+    Bob AsGuest(eGAME_TYPE type, Bob bob = null)
+    {
+        if (bob == null)
+        {
+            bob = new Bob(server.Port, type);
+            Match.Watch = () => bob.peer.Service();
+            Match.Until(() => bob.asked);
+        }
+        else bob.Ask(type);
+        System.Threading.Thread.Sleep(300);
+        Match.Tap(type == eGAME_TYPE.EXPERT ? "GGame/Lobby/Button_Expert" : "GGame/Lobby/Button_Normal", "OnClick_Match", ((int)type).ToString());
+        Match.Until(() => Match.Game != null, 300);
+        bob.Send(2, (byte)eGAME_SERVER_EVT.GAME_START, "Bob", "Alice", new byte[] { 0, 1, 2, 3 }, new byte[] { 4, 5, 6, 7 });
+        return bob;
+    }
+
     [Fact]
-    public void SignInJoinsTheGameServer()
+    public void SignInJoinsTheGameServerOrSaysItIsDisconnected()
     {
         SignIn(5);
         Assert.True(GPGSMgr.Instance.bLogin);
-        Assert.Equal("Alice", GPGSMgr.Instance.GetID());
-        Assert.NotNull(GNetPeer.Instance);
+        Assert.False(Match.Shown("GGame/Notice"));
+        SignIn(5, false);
+        Assert.Equal("Disconnected from the game server", Match.Text("GGame/Notice/Text"));
+    }
+
+    [Fact]
+    public void AsTheGuestTheProgramShowsTheHostsEventsAndSendsItsPicks()
+    {
+        SignIn(30);
+        var bob = AsGuest(eGAME_TYPE.NORMAL);
+        bob.Send(2, (byte)eGAME_SERVER_EVT.NEW_ROUND, (byte)1, new byte[] { 0, 1, 2, 3, 4, 5, 7 });
+        Match.Until(() => Match.Shown("Game/SelectChar"), 300);
+        Assert.Null(GServer.Instance);
+        Assert.Equal(("Alice", "Bob", 4), (Match.Text("Game/User/Nick"), Match.Text("Game/Opponent/Nick"), Match.User.m_Card.Count));
+        Match.Tap("Game/SelectChar/Roles/Role3", "OnClick_Select");
+        Match.Until(() => bob.events.Any(e => e.Code == 1), 300);
+        Assert.Equal(new object[] { (byte)eOP_GAME.SELECT_CHAR, (byte)1, (byte)3, (byte)255 }, bob.events.First(e => e.Code == 1).Parameters.Values);
+        bob.Send(2, (byte)eGAME_SERVER_EVT.ROLE_SELETED, (byte)3, (byte)0, new byte[] { 0, 1, 2, 4, 5, 7 });
+        Match.Until(() => Match.Shown("Game/Exp"), 300);
+        Assert.Equal("Role/" + R._4_KING, Scene.Find("Game/User/Role0").GetComponent<UnityEngine.UI.Image>().sprite.name);
+    }
+
+    [Fact]
+    public void ALossLowersTheRatingButNotBelowZeroAndExpertCountsSixTimes()
+    {
+        SignIn(30);
+        GWin_Lobby.Instance.SetRP(300);
+        var bob = AsGuest(eGAME_TYPE.NORMAL);
+        bob.Send(2, (byte)eGAME_SERVER_EVT.GAME_END, (byte)0, (byte)255);
+        Match.Until(() => Match.Shown("Game/Result") && !Match.Shown("GGame/Loading"), 300);
+        Assert.Equal(("LOSE", "-300", "0"), (Match.Text("Game/Result/WinLose"), Match.Text("Game/Result/GetRP"), Match.Text("GGame/Lobby/RP")));
+        Match.Until(() => Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable);
+        Match.Tap("Game/Result/Button_Exit", "OnClick_GameEnd");
+
+        AsGuest(eGAME_TYPE.EXPERT, bob);
+        bob.Send(2, (byte)eGAME_SERVER_EVT.GAME_END, (byte)1, (byte)255);
+        Match.Until(() => Match.Shown("Game/Result") && !Match.Shown("GGame/Loading"), 300);
+        Assert.Equal(("WIN", "+2100"), (Match.Text("Game/Result/WinLose"), Match.Text("Game/Result/GetRP")));
     }
 
     [Fact]
@@ -122,10 +191,12 @@ public class OnlineTests : IDisposable
         Match.Until(() => !Match.Shown("GGame/Loading"), 300);
         Assert.True(GWin_Lobby.Instance.m_RP > 0);
         Assert.Equal("+" + GWin_Lobby.Instance.m_RP, Match.Text("Game/Result/GetRP"));
-        var codes = bob.events.Select(e => (eGAME_SERVER_EVT)(byte)e[0]);
+        var codes = bob.events.Select(e => (eGAME_SERVER_EVT)(byte)e.Parameters[0]);
         Match.Until(() => codes.Last() == eGAME_SERVER_EVT.GAME_END, 300);
         Assert.Equal(eGAME_SERVER_EVT.GAME_START, codes.First());
         Assert.Contains(eGAME_SERVER_EVT.BUILD, codes);
+        UnityEngine.Host.Frame(1.5f);
+        Assert.DoesNotContain("Ad: interstitial shown", Engine.Printed);
     }
 
     [Fact]
@@ -150,6 +221,31 @@ public class OnlineTests : IDisposable
         Match.PlayUntil(() => Match.Game.round == 2);
         Assert.Equal(7, GServer.Instance.m_RoleSelector.list.Count);
         Assert.DoesNotContain((byte)R._6_MERCHANT, GServer.Instance.m_RoleSelector.list);
+    }
+
+    [Fact]
+    public void OutsidePracticeIncomeTheMagicianTheTurnAndTheGravesRunOutByThemselves()
+    {
+        SignIn(0.1);
+        UnityEngine.Random.InitState(3);
+        Match.Tap("GGame/Lobby/Button_Normal", "OnClick_Match", "1");
+        Match.UntilIncome(R._3_MAGICIAN);
+        int gold = Match.User.gold;
+        Match.Until(() => Match.Shown("Game/window_ChangeCard"));
+        Assert.Equal((gold + 2).ToString(), Match.Text("Game/User/Gold"));
+        Match.Until(() => !Match.Shown("Game/window_ChangeCard"));
+        Assert.Equal(R._3_MAGICIAN, GOrder.Instance.currentRole);
+        Match.Until(() => GOrder.Instance.currentRole != R._3_MAGICIAN);
+
+        Match.UntilIncome(R._8_WARLORD);
+        Match.Give(Match.User, 3, new C[0], C.GRAVES, C.MARKET);
+        Match.Tap("Game/SelectGet/Choice/Button_Gold", "OnClick_GoldOrCard", "true");
+        Match.Until(() => Match.Shown("Game/window_Destroy"));
+        Match.Tap("Game/window_Destroy/Mine/Building1", "OnClick_Building");
+        Match.Until(() => Match.Shown("Game/Graves/Panel/Buttons"));
+        Match.Until(() => !Match.Shown("Game/Graves/Panel"));
+        Assert.Empty(Match.User.m_Card);
+        Assert.Empty(GServer.Instance.m_Players[0].m_Card);
     }
 
     [Fact]

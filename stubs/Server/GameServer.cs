@@ -48,6 +48,7 @@ public class GameServer
             }
         }
         catch (SocketException) { }
+        catch (InvalidOperationException) { }
     }
 
     void Serve(Peer peer)
