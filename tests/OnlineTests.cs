@@ -244,6 +244,7 @@ public class OnlineTests : IDisposable
         Match.Tap("Game/window_Destroy/Mine/Building1", "OnClick_Building");
         Match.Until(() => Match.Shown("Game/Graves/Panel/Buttons"));
         Match.Until(() => !Match.Shown("Game/Graves/Panel"));
+        UnityEngine.Host.Frame(0.1f);
         Assert.Empty(Match.User.m_Card);
         Assert.Empty(GServer.Instance.m_Players[0].m_Card);
     }
