@@ -440,7 +440,8 @@ namespace UnityEngine
         public static float value { get { return (float)rng.NextDouble(); } }
     }
 
-    public enum SystemLanguage { English, Japanese, Korean, Unknown }
+    /// <summary>The languages that the scripts tell apart; any other is Unknown.</summary>
+    public enum SystemLanguage { Japanese, Korean, Unknown }
 
     public static class Application
     {
@@ -451,7 +452,6 @@ namespace UnityEngine
             {
                 switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
                 {
-                    case "en": return SystemLanguage.English;
                     case "ja": return SystemLanguage.Japanese;
                     case "ko": return SystemLanguage.Korean;
                     default: return SystemLanguage.Unknown;
