@@ -10,8 +10,9 @@ public class GADmob : MonoBehaviour {
     InterstitialAd interstitial;
 
     /// <summary>
-    /// Loads the next interstitial as soon as one closes, so ShowImg has a fresh one to show. This
-    /// request marks the simulator and one listed device as test devices.
+    /// Loads the next interstitial as soon as one closes, so ShowImg has a fresh one to show; an
+    /// interstitial shows once, so a new one is made. This request marks the simulator and one
+    /// listed device as test devices.
     /// </summary>
     public void EventAdClose(object sender, EventArgs args)
     {
@@ -21,6 +22,8 @@ public class GADmob : MonoBehaviour {
         adb = new AdRequest.Builder();
         AdRequest req = adb.AddTestDevice(AdRequest.TestDeviceSimulator).
         AddTestDevice("TEST_DEVICE_ID").Build();
+        interstitial = new InterstitialAd("**************************");
+        interstitial.OnAdClosed += EventAdClose;
         interstitial.LoadAd(req);
     }
 

@@ -223,15 +223,15 @@ public class GCard
         return card;
     }
     /// <summary>
-    /// Returns the top num cards without removing them; cards[0] is the next card drawn. num must
-    /// not exceed the draw pile's size, or Pop throws partway through.
+    /// Returns the top num cards without removing them; cards[0] is the next card drawn. Looking
+    /// past the draw pile's last card turns the discard pile over, as Pop does.
     /// </summary>
     public byte[] LookCard(int num)
     {
         byte[] cards = new byte[num];
         for (int i = 0; i < num; ++i)
         {
-            cards[i] = (byte)m_CardList.Pop();
+            cards[i] = (byte)Pop();
         }
         // Pushes back in reverse so the pile ends in its original order.
         for (int i = 0; i < num; ++i)
@@ -242,8 +242,9 @@ public class GCard
     }
     public void Drop()
     {
-        eCARD card = m_CardList.Pop();
+        eCARD card = m_CardList.Peek();
         m_CardDropList.Push(card);
+        Pop();
     }
     public void RemoveFromDroped()
     {

@@ -1,7 +1,7 @@
 // Stand-ins for the plug-ins that can't be had here: Google Play Games sign-in (the local player
 // whose name the host gives signs in at once), Google Mobile Ads (loading, showing and hiding print a
-// line), the anti-cheat ObscuredInt (a plain int), UnitySerializer (a byte buffer) and UnbiasedTime
-// (the machine's clock).
+// line; an interstitial shows once), the anti-cheat ObscuredInt (a plain int), UnitySerializer (a
+// byte buffer) and UnbiasedTime (the machine's clock).
 using System;
 using System.IO;
 using UnityEngine;
@@ -86,17 +86,22 @@ namespace GoogleMobileAds.Api
         public void Hide() { Host.Print("Ad: banner hidden"); }
     }
 
-    /// <summary>Show prints a line, then the player closes the ad at once.</summary>
+    /// <summary>Show prints a line, then the player closes the ad at once. As the plug-in's, an
+    /// interstitial is used once: after it has shown, it neither loads nor shows again.</summary>
     public class InterstitialAd
     {
         public event EventHandler<EventArgs> OnAdClosed;
 
+        bool shown;
+
         public InterstitialAd(string adUnitId) { }
 
-        public void LoadAd(AdRequest request) { Host.Print("Ad: interstitial loaded"); }
+        public void LoadAd(AdRequest request) { if (!shown) Host.Print("Ad: interstitial loaded"); }
 
         public void Show()
         {
+            if (shown) return;
+            shown = true;
             Host.Print("Ad: interstitial shown");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }

@@ -20,6 +20,17 @@ public class CardRulesTests
         // Drawing the whole pile brings the dropped card back instead of running dry.
         for (int i = 0; i < total - 1; i++) deck.Pop();
         Assert.Equal(look[0], (byte)deck.Pop());
+        // Looking past the draw pile's last card, or dropping it, turns the drop pile over.
+        deck = new GCard();
+        var first = deck.Pop();
+        deck.Drop((byte)first);
+        for (int i = 0; i < total - 2; i++) deck.Pop();
+        Assert.Equal((byte)first, deck.LookCard(2)[1]);
+        deck.Drop();
+        deck.Drop();
+        Assert.Equal(2, deck.CardCount());
+        deck.Pop();
+        Assert.Equal(first, deck.Pop());
     }
 
     [Fact]

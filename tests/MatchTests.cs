@@ -294,6 +294,13 @@ public class MatchTests
         Assert.Contains("Ad: interstitial shown", Engine.Printed);
         Match.Tap("Game/Result/Button_Exit", "OnClick_GameEnd");
         Assert.True(Match.Shown("GGame/Lobby"));
+        // The next lost match shows an interstitial again.
+        Match.Tap("GGame/Lobby/Button_AI0", "OnClick_AI", "0");
+        Match.Until(() => Match.User.m_Card.Count == 4);
+        Match.Give(Match.Game.pOpponent, 0, new C[0], C.CATHEDRAL, C.CITY_HALL, C.FORTRESS, C.PALACE, C.LIBRARY, C.UNIVERSITY, C.MOVING_FORTRESS, C.SCHOOLOFMECHANIC);
+        Match.PlayToEnd();
+        Match.Until(() => Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable);
+        Assert.Equal(2, Engine.Printed.Count(l => l == "Ad: interstitial shown"));
     }
 
     [Theory]
