@@ -284,22 +284,24 @@ public class MatchTests
     [Fact]
     public void ALostMatchShowsTheInterstitial()
     {
+        var eight = new[] { C.CATHEDRAL, C.CITY_HALL, C.FORTRESS, C.PALACE, C.LIBRARY, C.UNIVERSITY, C.MOVING_FORTRESS, C.SCHOOLOFMECHANIC };
+        Func<bool> exitEnabled = () => Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable;
         Started();
-        Match.Give(Match.Game.pOpponent, 0, new C[0], C.CATHEDRAL, C.CITY_HALL, C.FORTRESS, C.PALACE, C.LIBRARY, C.UNIVERSITY, C.MOVING_FORTRESS, C.SCHOOLOFMECHANIC);
+        Match.Give(Match.Game.pOpponent, 0, new C[0], eight);
         Match.PlayToEnd();
         Assert.Equal("LOSE", Match.Text("Game/Result/WinLose"));
-        Assert.False(Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable);
+        Assert.False(exitEnabled());
         Assert.Throws<ArgumentException>(() => Scene.Tap("Game/Result/Button_Exit", "OnClick_GameEnd"));
-        Match.Until(() => Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable);
+        Match.Until(exitEnabled);
         Assert.Contains("Ad: interstitial shown", Engine.Printed);
         Match.Tap("Game/Result/Button_Exit", "OnClick_GameEnd");
         Assert.True(Match.Shown("GGame/Lobby"));
         // The next lost match shows an interstitial again.
         Match.Tap("GGame/Lobby/Button_AI0", "OnClick_AI", "0");
         Match.Until(() => Match.User.m_Card.Count == 4);
-        Match.Give(Match.Game.pOpponent, 0, new C[0], C.CATHEDRAL, C.CITY_HALL, C.FORTRESS, C.PALACE, C.LIBRARY, C.UNIVERSITY, C.MOVING_FORTRESS, C.SCHOOLOFMECHANIC);
+        Match.Give(Match.Game.pOpponent, 0, new C[0], eight);
         Match.PlayToEnd();
-        Match.Until(() => Scene.Find("Game/Result/Button_Exit").GetComponent<UnityEngine.UI.Button>().interactable);
+        Match.Until(exitEnabled);
         Assert.Equal(2, Engine.Printed.Count(l => l == "Ad: interstitial shown"));
     }
 
