@@ -70,36 +70,36 @@ public class GAI : MonoBehaviour {
         // never override it.
         if ((int)m_Type > (int)eTYPE.BASIC)
         {
-            // With 7 buildings, something buildable at gold + 2, and a higher score, role 0 is
-            // taken.
-            if (list.Contains(0) && AI.m_Build.Count == 7 && HasCardToBuild(AI.m_Card, AI.m_Build, AI.gold + 2) && GCard.SCore(AI.m_Build) > GCard.SCore(Opponent.m_Build))
+            // With 7 buildings, something buildable at gold + 2, and a higher score, the
+            // Assassin is taken.
+            if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && AI.m_Build.Count == 7 && HasCardToBuild(AI.m_Card, AI.m_Build, AI.gold + 2) && GCard.SCore(AI.m_Build) > GCard.SCore(Opponent.m_Build))
             {
-                i = 0;
+                i = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("내가 이기고 있다. 바로 끝내버린다.");
             }
-            else if (list.Contains(0) && count > 0 && Opponent.m_Role.Contains((byte)jumun_op))
+            else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && count > 0 && Opponent.m_Role.Contains((byte)jumun_op))
             {
-                i = 0;
+                i = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("상대가 최대영지를 가지고있으면암살");
             }
-            else if(list.Contains(7) && cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.WARLORD, AI.m_Build) > 0 && Opponent.IsDistructable())
+            else if(list.Contains((byte)GRole.eTYPE._8_WARLORD) && cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.WARLORD, AI.m_Build) > 0 && Opponent.IsDistructable())
             {
-                i = 7;
+                i = (byte)GRole.eTYPE._8_WARLORD;
                 Debug.Log("쉽게 부실 영지가 있으면서 나는 영지를 가지고 있다");
             }
-            else if (list.Contains(6) && AI.gold > 4)
+            else if (list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.gold > 4)
             {
-                i = 6;
+                i = (byte)GRole.eTYPE._7_ARCHITECT;
                 Debug.Log("돈이 엄청 많다.");
             }
-            else if (list.Contains(7) && AI.gold > 6 && Opponent.IsDistructable())
+            else if (list.Contains((byte)GRole.eTYPE._8_WARLORD) && AI.gold > 6 && Opponent.IsDistructable())
             {
-                i = 7;
+                i = (byte)GRole.eTYPE._8_WARLORD;
                 Debug.Log("돈이 엄청 많으니 부신다.");
             }
-            else if (list.Contains(1) && Random.value < 0.8f && Opponent.gold > AI.gold + 2 && AI.gold <= 2)
+            else if (list.Contains((byte)GRole.eTYPE._2_THIEF) && Random.value < 0.8f && Opponent.gold > AI.gold + 2 && AI.gold <= 2)
             {
-                i = 1;
+                i = (byte)GRole.eTYPE._2_THIEF;
                 Debug.Log("상대돈이 많으면 훔친다");
             }
             else if(jumun_count > 1 && jumun != GRole.eTYPE.NONE)
@@ -107,19 +107,19 @@ public class GAI : MonoBehaviour {
                 i = (byte)jumun;
                 Debug.Log("영지 많은 수");
             }
-            else if (list.Contains(4) && my_cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.BISHOP, AI.m_Build) > 0)
+            else if (list.Contains((byte)GRole.eTYPE._5_BISHOP) && my_cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.BISHOP, AI.m_Build) > 0)
             {
-                i = 4;
+                i = (byte)GRole.eTYPE._5_BISHOP;
                 Debug.Log("쉽게 부서질 영지가 있으면서 나는 영지를 가지고 있다");
             }
-            else if(list.Contains(2) && (BuildibleCount(AI.m_Card, AI.m_Build, AI.gold + 2) == 0 && Opponent.m_Card.Count > 1 || Opponent.m_Card.Count >= AI.m_Card.Count + 2 && AI.m_Card.Count < 4))
+            else if(list.Contains((byte)GRole.eTYPE._3_MAGICIAN) && (BuildibleCount(AI.m_Card, AI.m_Build, AI.gold + 2) == 0 && Opponent.m_Card.Count > 1 || Opponent.m_Card.Count >= AI.m_Card.Count + 2 && AI.m_Card.Count < 4))
             {
-                i = 2;
+                i = (byte)GRole.eTYPE._3_MAGICIAN;
                 Debug.Log("상대가 나보다 카드가 2장이상 많으면");
             }
-            else if(list.Contains(7) && cheapest != GCard.eCARD.NONE && Opponent.IsDistructable())
+            else if(list.Contains((byte)GRole.eTYPE._8_WARLORD) && cheapest != GCard.eCARD.NONE && Opponent.IsDistructable())
             {
-                i = 7;
+                i = (byte)GRole.eTYPE._8_WARLORD;
                 Debug.Log("상대카드중 0로 부실수있다");
             }
             else if (jumun != GRole.eTYPE.NONE)
@@ -127,53 +127,53 @@ public class GAI : MonoBehaviour {
                 i = (byte)jumun;
                 Debug.Log("영지 1개 이상");
             }
-            else if(list.Contains(6) && AI.m_Card.Count < 3)
+            else if(list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.m_Card.Count < 3)
             {
-                i = 6;
+                i = (byte)GRole.eTYPE._7_ARCHITECT;
                 Debug.Log("지을 건물카드가 없다");
             }
-            else if (list.Contains(0) && Opponent.m_Role.Contains((byte)GRole.eTYPE._3_MAGICIAN))
+            else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && Opponent.m_Role.Contains((byte)GRole.eTYPE._3_MAGICIAN))
             {
-                i = 0;
+                i = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("상대편이 카드바꾸려는거 방어");
             }
-            else if (list.Contains(0) && Random.value < 0.2f)
+            else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && Random.value < 0.2f)
             {
-                i = 0;
+                i = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("20% 확률로 암살");
             }
-            else if(list.Contains(4) && my_cheapest != GCard.eCARD.NONE && Opponent.m_Role.Contains((byte)GRole.eTYPE._8_WARLORD))
+            else if(list.Contains((byte)GRole.eTYPE._5_BISHOP) && my_cheapest != GCard.eCARD.NONE && Opponent.m_Role.Contains((byte)GRole.eTYPE._8_WARLORD))
             {
-                i = 4;
+                i = (byte)GRole.eTYPE._5_BISHOP;
                 Debug.Log("비숍 방어");
             }
-            else if(list.Contains(6) && AI.m_Card.Count < 2)
+            else if(list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.m_Card.Count < 2)
             {
-                i = 6;
+                i = (byte)GRole.eTYPE._7_ARCHITECT;
                 Debug.Log("지을 건물카드가 1장");
             }
             else
             {
                 Debug.Log("그냥 선택");
-                // The fallback prefers 3 only when actor 0 goes first, then 5, 0, 1, 7; if none
-                // remain, the random pick stands.
-                if (list.Contains(3) && GServer.Instance.m_firstActorNr == 0)
-                    i = 3;
-                else if (list.Contains(5))
-                    i = 5;
-                else if (list.Contains(0))
-                    i = 0;
-                else if (list.Contains(1))
-                    i = 1;
-                else if (list.Contains(7))
-                    i = 7;
+                // The fallback prefers the King only when actor 0 goes first, then the Merchant,
+                // Assassin, Thief and Warlord; if none remain, the random pick stands.
+                if (list.Contains((byte)GRole.eTYPE._4_KING) && GServer.Instance.m_firstActorNr == 0)
+                    i = (byte)GRole.eTYPE._4_KING;
+                else if (list.Contains((byte)GRole.eTYPE._6_MERCHANT))
+                    i = (byte)GRole.eTYPE._6_MERCHANT;
+                else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN))
+                    i = (byte)GRole.eTYPE._1_ASSASSIN;
+                else if (list.Contains((byte)GRole.eTYPE._2_THIEF))
+                    i = (byte)GRole.eTYPE._2_THIEF;
+                else if (list.Contains((byte)GRole.eTYPE._8_WARLORD))
+                    i = (byte)GRole.eTYPE._8_WARLORD;
             }
         }
 
-        // With 7 or 2 roles left only a pick is sent and 255 is passed as the put-aside slot;
+        // With 7 or 2 roles left only a pick is sent and NONE is passed as the put-aside slot;
         // otherwise a second role is chosen from what remains.
         if(list.Count == 7 || list.Count == 2)
-            AICommand(eOP_GAME.SELECT_CHAR, i, (byte)255);
+            AICommand(eOP_GAME.SELECT_CHAR, i, (byte)GRole.eTYPE.NONE);
         else
         {
             // The chosen role is removed first, so the put-aside role can never equal the pick.
@@ -189,19 +189,19 @@ public class GAI : MonoBehaviour {
                     pop = (byte)jumun_op;
                     Debug.Log("DROP: 상대편 모스트 영지");
                 }
-                else if(list.Contains(4) && my_role_check.Contains((byte)GRole.eTYPE._8_WARLORD) && cheapest != GCard.eCARD.NONE)
+                else if(list.Contains((byte)GRole.eTYPE._5_BISHOP) && my_role_check.Contains((byte)GRole.eTYPE._8_WARLORD) && cheapest != GCard.eCARD.NONE)
                 {
-                    pop = 4;
+                    pop = (byte)GRole.eTYPE._5_BISHOP;
                     Debug.Log("DROP: 상대편이 내 공격을 비숍방어");
                 }
-                else if(list.Contains(2) && AI.m_Card.Count >= Opponent.m_Card.Count + 2)
+                else if(list.Contains((byte)GRole.eTYPE._3_MAGICIAN) && AI.m_Card.Count >= Opponent.m_Card.Count + 2)
                 {
-                    pop = 2;
+                    pop = (byte)GRole.eTYPE._3_MAGICIAN;
                     Debug.Log("DROP: 매지션");
                 }
-                else if(list.Contains(7) && my_cheapest != GCard.eCARD.NONE && my_role_check.Count == 2)
+                else if(list.Contains((byte)GRole.eTYPE._8_WARLORD) && my_cheapest != GCard.eCARD.NONE && my_role_check.Count == 2)
                 {
-                    pop = 7;
+                    pop = (byte)GRole.eTYPE._8_WARLORD;
                     Debug.Log("DROP: 워로드");
                 }
                 else if(list.Contains((byte)jumun) && jumun != GRole.eTYPE.NONE)
@@ -209,33 +209,33 @@ public class GAI : MonoBehaviour {
                     pop = (byte)jumun;
                     Debug.Log("DROP: 영지");
                 }
-                else if(list.Contains(6) && AI.m_Card.Count > 2 && Opponent.m_Card.Count <= 2)
+                else if(list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.m_Card.Count > 2 && Opponent.m_Card.Count <= 2)
                 {
-                    pop = 6;
+                    pop = (byte)GRole.eTYPE._7_ARCHITECT;
                     Debug.Log("DROP: 건축가");
                 }
-                else if(list.Contains(1) && AI.gold > 2)
+                else if(list.Contains((byte)GRole.eTYPE._2_THIEF) && AI.gold > 2)
                 {
-                    pop = 1;
+                    pop = (byte)GRole.eTYPE._2_THIEF;
                 }
-                else if(list.Contains(7) && my_cheapest != GCard.eCARD.NONE)
+                else if(list.Contains((byte)GRole.eTYPE._8_WARLORD) && my_cheapest != GCard.eCARD.NONE)
                 {
-                    pop = 7;
+                    pop = (byte)GRole.eTYPE._8_WARLORD;
                     Debug.Log("DROP: 워로드2");
                 }
                 else if(my_role_check.Count == 2)
                 {
-                    if (list.Contains(4) && my_role_check.Contains((byte)GRole.eTYPE._8_WARLORD))
-                        pop = 4;
-                    else if (list.Contains(3) && GServer.Instance.m_firstActorNr == 1)
-                        pop = 3;
-                    else if (list.Contains(0))
-                        pop = 0;
-                    else if (list.Contains(1))
-                        pop = 1;
+                    if (list.Contains((byte)GRole.eTYPE._5_BISHOP) && my_role_check.Contains((byte)GRole.eTYPE._8_WARLORD))
+                        pop = (byte)GRole.eTYPE._5_BISHOP;
+                    else if (list.Contains((byte)GRole.eTYPE._4_KING) && GServer.Instance.m_firstActorNr == 1)
+                        pop = (byte)GRole.eTYPE._4_KING;
+                    else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN))
+                        pop = (byte)GRole.eTYPE._1_ASSASSIN;
+                    else if (list.Contains((byte)GRole.eTYPE._2_THIEF))
+                        pop = (byte)GRole.eTYPE._2_THIEF;
                 }
-                else if (list.Contains(3) && GServer.Instance.m_firstActorNr == 1)
-                    pop = 3;
+                else if (list.Contains((byte)GRole.eTYPE._4_KING) && GServer.Instance.m_firstActorNr == 1)
+                    pop = (byte)GRole.eTYPE._4_KING;
             }
             droppedRole.Add(pop);
             AICommand(eOP_GAME.SELECT_CHAR, i, pop);
@@ -262,34 +262,34 @@ public class GAI : MonoBehaviour {
             if (count >= 2)
                 pop = (byte)jumun_op;
             else if (AI.m_Card.Count >= Opponent.m_Card.Count + 2)
-                pop = 2;
+                pop = (byte)GRole.eTYPE._3_MAGICIAN;
             else if (my_cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.WARLORD, AI.m_Build) == 0)
-                pop = 7;
+                pop = (byte)GRole.eTYPE._8_WARLORD;
             else if (jumun_op != GRole.eTYPE.NONE)
                 pop = (byte)jumun_op;
             else if (AI.m_Card.Count > 2 && Opponent.m_Card.Count <= 2)
-                pop = 6;
+                pop = (byte)GRole.eTYPE._7_ARCHITECT;
             else if (AI.gold > Opponent.gold + 2)
-                pop = 1;
+                pop = (byte)GRole.eTYPE._2_THIEF;
             else if (my_cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.WARLORD, AI.m_Build) == 0)
-                pop = 7;
+                pop = (byte)GRole.eTYPE._8_WARLORD;
         }
         else if(rand < 0.95)
         {
             if(AI.m_Card.Count >= Opponent.m_Card.Count + 2)
-                pop = 2;
+                pop = (byte)GRole.eTYPE._3_MAGICIAN;
             else if (my_cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.WARLORD, AI.m_Build) == 0)
-                pop = 7;
+                pop = (byte)GRole.eTYPE._8_WARLORD;
             else if (AI.m_Card.Count > 2 && Opponent.m_Card.Count <= 2)
-                pop = 6;
+                pop = (byte)GRole.eTYPE._7_ARCHITECT;
             else if (AI.gold > Opponent.gold + 2)
-                pop = 1;
+                pop = (byte)GRole.eTYPE._2_THIEF;
             else
             {
                 // Half of these cases keep the random choice.
                 if (Random.value < 0.5f) return pop;
                 if (my_cheapest != GCard.eCARD.NONE)
-                    pop = 7;
+                    pop = (byte)GRole.eTYPE._8_WARLORD;
                 else if (jumun_op != GRole.eTYPE.NONE)
                     pop = (byte)jumun_op;
             }
@@ -308,9 +308,9 @@ public class GAI : MonoBehaviour {
         }
         else
         {
-            // Owning building 20 raises the number of cards drawn from 2 to 3.
+            // Owning the Observatory raises the number of cards drawn from 2 to 3.
             byte Count = 2;
-            if(AI.m_Build.Contains(20))
+            if(AI.m_Build.Contains((byte)GCard.eCARD.OBSERVATORY))
             {
                 Count = 3;
             }
@@ -324,14 +324,14 @@ public class GAI : MonoBehaviour {
     }
     
     /// <summary>
-    /// Owning building 22 lets two cards be kept, except with 7 cards in hand, where only one is
+    /// Owning the Library lets two cards be kept, except with 7 cards in hand, where only one is
     /// kept.
     /// </summary>
     public int GetCardCount()
     {
         if (AI.m_Card.Count == 7)
             return 1;
-        if (AI.m_Build.Contains(22))
+        if (AI.m_Build.Contains((byte)GCard.eCARD.LIBRARY))
             return 2;
 
         return 1;
@@ -380,9 +380,9 @@ public class GAI : MonoBehaviour {
                 }
                 break;
             case GRole.eTYPE._8_WARLORD:
-                // Skips destruction when the rival has 8 buildings, or holds role 4 and it was not
-                // killed.
-                if (Opponent.m_Build.Count == 8 || Opponent.m_Role.Contains((byte)4) && GServer.Instance.m_KilledRole != 4)
+                // Skips destruction when the rival has 8 buildings, or holds the Bishop and it was
+                // not killed.
+                if (Opponent.m_Build.Count == 8 || Opponent.m_Role.Contains((byte)GRole.eTYPE._5_BISHOP) && GServer.Instance.m_KilledRole != (byte)GRole.eTYPE._5_BISHOP)
                 {
                     AI_Build();
                 }
@@ -406,8 +406,8 @@ public class GAI : MonoBehaviour {
                                 break;
                             }
                         }
-                        // Owning building 23 skips the paid destruction.
-                        if (!AI.m_Build.Contains(23))//용이 있으면 패스
+                        // Owning the Mechanic Barrier skips the paid destruction.
+                        if (!AI.m_Build.Contains((byte)GCard.eCARD.MECHANIC_BARRIER))//용이 있으면 패스
                         {
                             selected_card = CheapestBuildingToDestroy(Opponent.m_Build, AI.gold);
                             if (selected_card != GCard.eCARD.NONE)
@@ -456,8 +456,8 @@ public class GAI : MonoBehaviour {
     {
         GCard.eCARD card_to_build = BiggestCardToBuild(GCard.eTYPE.NONE);
         // The turn ends at 8 buildings, after 3 builds, with nothing affordable, or after 1 build
-        // unless role 6 is current.
-        if (AI.m_Build.Count == 8 || GServer.Instance.m_BuildCount == 3 || card_to_build == GCard.eCARD.NONE || GServer.Instance.m_CurrentRole != 6 && GServer.Instance.m_BuildCount == 1)
+        // unless the Architect is current.
+        if (AI.m_Build.Count == 8 || GServer.Instance.m_BuildCount == 3 || card_to_build == GCard.eCARD.NONE || GServer.Instance.m_CurrentRole != (byte)GRole.eTYPE._7_ARCHITECT && GServer.Instance.m_BuildCount == 1)
         {
             AICommand(eOP_GAME.TURN_END);
         }
@@ -547,7 +547,7 @@ public class GAI : MonoBehaviour {
     {
         if(GCard.TypeCount(AI.m_Build) == 4)
         {
-            for (GCard.eTYPE i = GCard.eTYPE.BISHOP; (int)i < 5; i++)
+            for (GCard.eTYPE i = GCard.eTYPE.BISHOP; i < GCard.eTYPE.NUM; i++)
             {
                 if(GCard.CardCount(AI.m_Build, i) == 0)
                 {
@@ -564,7 +564,7 @@ public class GAI : MonoBehaviour {
         if (AI.m_Build.Count > 6) return GCard.eCARD.NONE;
         GCard.eCARD result = GCard.eCARD.NONE;
         int jum = 0;
-        for (GCard.eTYPE i = GCard.eTYPE.BISHOP; (int)i < 5; i++)
+        for (GCard.eTYPE i = GCard.eTYPE.BISHOP; i < GCard.eTYPE.NUM; i++)
         {
             if (GCard.CardCount(AI.m_Card, i) == 0) continue;
             if (GCard.GoldBuildingCount(i, AI.m_Build) > jum)
@@ -573,8 +573,8 @@ public class GAI : MonoBehaviour {
                 jum = GCard.GoldBuildingCount(i, AI.m_Build);
             }
         }
-        // Holding role 6 always keeps the type-matching choice.
-        if (AI.m_Role.Contains((byte)6)) return result;
+        // Holding the Architect always keeps the type-matching choice.
+        if (AI.m_Role.Contains((byte)GRole.eTYPE._7_ARCHITECT)) return result;
 
         GCard.eCARD result2 = BiggestCardToBuild(GCard.eTYPE.NONE);
         if (result2 == result)
@@ -617,7 +617,7 @@ public class GAI : MonoBehaviour {
     {
         GCard.eTYPE selected_type = GCard.eTYPE.NUM;
         int MaxCount = 0;
-        for (GCard.eTYPE t = GCard.eTYPE.BISHOP; (int)t < 5; t++)//모든 카드 색상
+        for (GCard.eTYPE t = GCard.eTYPE.BISHOP; t < GCard.eTYPE.NUM; t++)//모든 카드 색상
         {
             if (t == GCard.eTYPE.SPECIAL) continue;
             int count = GCard.CardCount(build, t);

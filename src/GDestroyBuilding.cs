@@ -19,14 +19,14 @@ public class GDestroyBuilding : MonoBehaviour {
 
 	/// <summary>
 	/// A player cannot be targeted once they have 8 buildings, or while they hold the Bishop unless
-	/// role 4 was killed.
+	/// it was killed.
 	/// </summary>
 	bool IsDestrouctable(GPlayer p) { // 주교가 포함되어 있으면
 		if (p.m_Build.Count == 8) { // 카드를 다 세웠을대
 			return false;
 		}
 
-		if (p.m_Role.Contains(GRole.eTYPE._5_BISHOP) && GOrder.Instance.killedRole != 4) { // 주교가 포함되어있으면
+		if (p.m_Role.Contains(GRole.eTYPE._5_BISHOP) && GOrder.Instance.killedRole != (byte)GRole.eTYPE._5_BISHOP) { // 주교가 포함되어있으면
 			return false;
 		}
 

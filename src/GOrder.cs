@@ -19,9 +19,9 @@ public class GOrder : MonoBehaviour
 
     #region DATA
     [HideInInspector]
-    public byte stealedRole = 255;
+    public byte stealedRole = (byte)GRole.eTYPE.NONE;
     [HideInInspector]
-    public byte killedRole = 255;
+    public byte killedRole = (byte)GRole.eTYPE.NONE;
 
     [HideInInspector]
     public List<byte> droppedRole = new List<byte>();
@@ -40,8 +40,8 @@ public class GOrder : MonoBehaviour
 
     public void InitRound()
     {
-        stealedRole = 255;
-        killedRole = 255;
+        stealedRole = (byte)GRole.eTYPE.NONE;
+        killedRole = (byte)GRole.eTYPE.NONE;
         droppedRole.Clear();
 
         currentRole = GRole.eTYPE.NONE;

@@ -1,7 +1,7 @@
 public class GRole
 {
     /// <summary>
-    /// Roles in play order; GAI and GServer compare them as the numbers 0 to 7. NONE means no role.
+    /// Roles in play order; GServer keeps them as the bytes 0 to 7. NONE means no role.
     /// </summary>
     public enum eTYPE : byte
     {

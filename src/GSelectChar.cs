@@ -124,7 +124,7 @@ public class GSelectChar : MonoBehaviour
         {
             if (roles.Count == 7 || roles.Count == 2)
             {
-                GNetGamePeer.OpGame(eOP_GAME.SELECT_CHAR, idx, (byte)255);
+                GNetGamePeer.OpGame(eOP_GAME.SELECT_CHAR, idx, (byte)GRole.eTYPE.NONE);
                 gameObject.SetActive(false);
 
                 if (roles.Count == 2)

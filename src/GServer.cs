@@ -430,8 +430,8 @@ public class GServer : MonoBehaviour
             }
 
             int showCount = 2;
-            // Owning building 20 shows three cards from the deck to choose from instead of two.
-            if (myPlayer.m_Build.Contains((byte)20))
+            // Owning the Observatory shows three cards from the deck to choose from instead of two.
+            if (myPlayer.m_Build.Contains((byte)GCard.eCARD.OBSERVATORY))
             {
                 showCount = 3;
             }

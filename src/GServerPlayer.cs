@@ -49,7 +49,7 @@ public class GRoleSelector
 
     public void Select(byte idx, byte remove)
     {
-        if (remove != 255)
+        if (remove != (byte)GRole.eTYPE.NONE)
         {
             if (!list.Remove((byte)remove))
             {
@@ -71,7 +71,7 @@ public class GRoleSelector
 
     public byte GetCurrentPlayRole()
     {
-        byte ret = 255;
+        byte ret = (byte)GRole.eTYPE.NONE;
         for (byte i = 0; i < 8; ++i)
         {
             if (selectedRole.Contains(i))
