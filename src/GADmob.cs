@@ -17,10 +17,7 @@ public class GADmob : MonoBehaviour {
     public void EventAdClose(object sender, EventArgs args)
     {
         print("event ad close!");
-        AdRequest.Builder adb;
-
-        adb = new AdRequest.Builder();
-        AdRequest req = adb.AddTestDevice(AdRequest.TestDeviceSimulator).
+        AdRequest req = new AdRequest.Builder().AddTestDevice(AdRequest.TestDeviceSimulator).
         AddTestDevice("TEST_DEVICE_ID").Build();
         interstitial = new InterstitialAd("**************************");
         interstitial.OnAdClosed += EventAdClose;
@@ -45,10 +42,7 @@ public class GADmob : MonoBehaviour {
 
         bannerView = new BannerView("**************************", AdSize.SmartBanner, AdPosition.Bottom);
 
-        AdRequest.Builder adbBanner;
-        
-        adbBanner = new AdRequest.Builder();
-        AdRequest request = adbBanner.Build();
+        AdRequest request = new AdRequest.Builder().Build();
         
         // Both ads share one request. The banner always loads but is shown only while the
         // AD_REMOVE key is absent.

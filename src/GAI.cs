@@ -68,7 +68,7 @@ public class GAI : MonoBehaviour {
 
         // The order of the rules is the priority: the first one that matches wins, and later rules
         // never override it.
-        if ((int)m_Type > (int)eTYPE.BASIC)
+        if (m_Type > eTYPE.BASIC)
         {
             // With 7 buildings, something buildable at gold + 2, and a higher score, the
             // Assassin is taken.
@@ -179,7 +179,7 @@ public class GAI : MonoBehaviour {
             // The chosen role is removed first, so the put-aside role can never equal the pick.
             list.Remove(i);
             byte pop = list[Random.Range(0, list.Count)];
-            if ((int)m_Type > (int)eTYPE.BASIC)
+            if (m_Type > eTYPE.BASIC)
             {
                 List<byte> my_role_check = new List<byte>();
                 my_role_check.AddRange(AI.m_Role.ToArray());
@@ -433,7 +433,7 @@ public class GAI : MonoBehaviour {
     byte SelectTarget(List<byte> list)
     {
         byte i = list[Random.Range(0, list.Count)];
-        if ((int)m_Type > (int)eTYPE.BASIC)
+        if (m_Type > eTYPE.BASIC)
         {
             float chance = 0.85f;
             if (m_Type == eTYPE.EXPERT)
@@ -463,7 +463,7 @@ public class GAI : MonoBehaviour {
         }
         else
         {
-            if ((int)m_Type > (int)eTYPE.BASIC)
+            if (m_Type > eTYPE.BASIC)
             {
                 // Completing the five-type set outranks building a second copy of a type.
                 if (SelectCardToComplete5Type() != GCard.eCARD.NONE)
@@ -506,7 +506,7 @@ public class GAI : MonoBehaviour {
         if(GCitadel.Instance.gameType == eGAME_TYPE.AI)
             Invoke("AI_Build", 2.0f);
         else
-            Invoke("AI_Build", (float)Random.Range(2, 6));
+            Invoke("AI_Build", Random.Range(2, 6));
     }
 
     /// <summary>

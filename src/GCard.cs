@@ -414,7 +414,7 @@ public class GCard
             {
                 c = target;
             }
-            else if (GCard.DESTROY_GOLD(build, (GCard.eCARD)build[i]) < GCard.DESTROY_GOLD(build, c))
+            else if (GCard.DESTROY_GOLD(build, target) < GCard.DESTROY_GOLD(build, c))
             {
                 c = target;
             }

@@ -360,8 +360,8 @@ public class GCitadel : MonoBehaviour {
 
 			// The user's emoticon appears near the bottom of the screen and the opponent's near
 			// the top.
-			if (p.IsUser) T.transform.localPosition = new Vector3(0f, -400f, 0f);
-			else T.transform.localPosition = new Vector3(0f, 700f, 0f);
+			if (p.IsUser) T.localPosition = new Vector3(0f, -400f, 0f);
+			else T.localPosition = new Vector3(0f, 700f, 0f);
 		} break;
 		}
 	}

@@ -76,8 +76,7 @@ public class GNetPeer : PhotonPeer
         param.Add((byte)1, 0.04f);
 
         // Code 255 joins the master with the ID from GPGSMgr and the 0.04 value.
-        bool result = OpCustom((byte)255, param, true, 0, false);
-        return result;
+        return OpCustom((byte)255, param, true, 0, false);
     }
     #endregion
 

@@ -148,7 +148,7 @@ public class GOrder : MonoBehaviour
 
     public void CrownIsMine(bool bValue)
     {
-        Vector3 pos = ui_Crown.transform.localPosition;
+        Vector3 pos;
         if (bValue)
         {
             pos = new Vector3(143, -252, 0);

@@ -120,7 +120,7 @@ public class GPlayer : MonoBehaviour
                     {
                         AddCard(it);
                     }
-                    effect.transform.GetChild(1).GetComponent<UnityEngine.UI.Image>().sprite = GResource.Instance.spCardIcon;
+                    effect.GetChild(1).GetComponent<UnityEngine.UI.Image>().sprite = GResource.Instance.spCardIcon;
                 }
                 break;
             case GRole.eTYPE._8_WARLORD:
@@ -147,7 +147,6 @@ public class GPlayer : MonoBehaviour
     {
         if (newGold == gold) return;
 
-        int cnt = newGold - gold;
         gold = newGold;
 
         ui_Gold.text = gold.ToString();

@@ -25,8 +25,7 @@ public class GSerializer
     {
         IFormatter formatter = new BinaryFormatter();
         stream.Seek(0, SeekOrigin.Begin);
-        object o = formatter.Deserialize(stream);
-        return o;
+        return formatter.Deserialize(stream);
     }
 
 
@@ -75,16 +74,12 @@ public class GSerializer
     public static byte[] CompressHashTable(Hashtable data)
     {
         MemoryStream stream = SerializeToStream(data);
-        byte[] bytes = Compress(stream.ToArray());
-
-        return bytes;
+        return Compress(stream.ToArray());
     }
     
     public static Hashtable HashTableFromCompressedBin(byte[] compressedBytes)
     {
         byte[] bytes = Decompress(compressedBytes);
-        Hashtable table = DeserializeFromStream(new MemoryStream(bytes)) as Hashtable;
-
-        return table;
+        return DeserializeFromStream(new MemoryStream(bytes)) as Hashtable;
     }
 }

@@ -53,14 +53,12 @@ public class GServer : MonoBehaviour
         // same frame.
         while (inputCMD.Count != 0)
         {
-            var param = inputCMD.Dequeue();
-            HandleCmd(param);
+            HandleCmd(inputCMD.Dequeue());
         }
 
         while (outputCMD.Count != 0)
         {
-            var param = outputCMD.Dequeue();
-            GCitadel.Instance.HandleCmd(param);
+            GCitadel.Instance.HandleCmd(outputCMD.Dequeue());
         }
 
     }
@@ -389,7 +387,7 @@ public class GServer : MonoBehaviour
             var myPlayer = m_Players.Get(m_CurrentRole);
             // If the role about to play was stolen, its owner's gold all goes to the opponent
             // before income is added, so income from this turn stays with the owner.
-            if (m_StealedRole == (byte)m_CurrentRole)
+            if (m_StealedRole == m_CurrentRole)
             {
                 var op = m_Players.Opponent(myPlayer);
                 op.gold = op.gold + myPlayer.gold;

@@ -51,7 +51,7 @@ public class GRoleSelector
     {
         if (remove != (byte)GRole.eTYPE.NONE)
         {
-            if (!list.Remove((byte)remove))
+            if (!list.Remove(remove))
             {
                 UnityEngine.Debug.LogError("error");
             }

@@ -16,7 +16,7 @@ public class GUtil
     }
     public static float S_TO_F(short a)
     {
-        return (float)a * 0.01f;
+        return a * 0.01f;
     }
 
     public static string ColorText(string s,string color)
