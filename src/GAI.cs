@@ -56,15 +56,14 @@ public class GAI : MonoBehaviour {
     {
         List<byte> list = new List<byte>();
         list.AddRange(GServer.Instance.m_RoleSelector.list.ToArray());
-        byte i = list[Random.Range(0, list.Count)];
+        byte pick = list[Random.Range(0, list.Count)];
 
         GCard.eCARD cheapest = CheapestBuildingToDestroy(Opponent.m_Build, 0);
         GCard.eCARD my_cheapest = CheapestBuildingToDestroy(AI.m_Build, 0);
-        int jumun_count = 0;
-        int count = 0;
-        GRole.eTYPE jumun = GCard.MostGoldBuilding(list, AI.m_Build, out jumun_count);
-        // jumun_op and count are the opponent's strongest income role, from its buildings.
-        GRole.eTYPE jumun_op = GCard.MostGoldBuilding(list, Opponent.m_Build, out count);
+        int income_count = 0;
+        int op_income_count = 0;
+        GRole.eTYPE income_role = GCard.MostGoldBuilding(list, AI.m_Build, out income_count);
+        GRole.eTYPE op_income_role = GCard.MostGoldBuilding(list, Opponent.m_Build, out op_income_count);
 
         // The order of the rules is the priority: the first one that matches wins, and later rules
         // never override it.
@@ -74,82 +73,82 @@ public class GAI : MonoBehaviour {
             // Assassin is taken.
             if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && AI.m_Build.Count == 7 && HasCardToBuild(AI.m_Card, AI.m_Build, AI.gold + 2) && GCard.SCore(AI.m_Build) > GCard.SCore(Opponent.m_Build))
             {
-                i = (byte)GRole.eTYPE._1_ASSASSIN;
+                pick = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("내가 이기고 있다. 바로 끝내버린다.");
             }
-            else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && count > 0 && Opponent.m_Role.Contains((byte)jumun_op))
+            else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && op_income_count > 0 && Opponent.m_Role.Contains((byte)op_income_role))
             {
-                i = (byte)GRole.eTYPE._1_ASSASSIN;
+                pick = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("상대가 최대영지를 가지고있으면암살");
             }
             else if(list.Contains((byte)GRole.eTYPE._8_WARLORD) && cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.WARLORD, AI.m_Build) > 0 && Opponent.IsDistructable())
             {
-                i = (byte)GRole.eTYPE._8_WARLORD;
+                pick = (byte)GRole.eTYPE._8_WARLORD;
                 Debug.Log("쉽게 부실 영지가 있으면서 나는 영지를 가지고 있다");
             }
             else if (list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.gold > 4)
             {
-                i = (byte)GRole.eTYPE._7_ARCHITECT;
+                pick = (byte)GRole.eTYPE._7_ARCHITECT;
                 Debug.Log("돈이 엄청 많다.");
             }
             else if (list.Contains((byte)GRole.eTYPE._8_WARLORD) && AI.gold > 6 && Opponent.IsDistructable())
             {
-                i = (byte)GRole.eTYPE._8_WARLORD;
+                pick = (byte)GRole.eTYPE._8_WARLORD;
                 Debug.Log("돈이 엄청 많으니 부신다.");
             }
             else if (list.Contains((byte)GRole.eTYPE._2_THIEF) && Random.value < 0.8f && Opponent.gold > AI.gold + 2 && AI.gold <= 2)
             {
-                i = (byte)GRole.eTYPE._2_THIEF;
+                pick = (byte)GRole.eTYPE._2_THIEF;
                 Debug.Log("상대돈이 많으면 훔친다");
             }
-            else if(jumun_count > 1 && jumun != GRole.eTYPE.NONE)
+            else if(income_count > 1 && income_role != GRole.eTYPE.NONE)
             {
-                i = (byte)jumun;
+                pick = (byte)income_role;
                 Debug.Log("영지 많은 수");
             }
             else if (list.Contains((byte)GRole.eTYPE._5_BISHOP) && my_cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.BISHOP, AI.m_Build) > 0)
             {
-                i = (byte)GRole.eTYPE._5_BISHOP;
+                pick = (byte)GRole.eTYPE._5_BISHOP;
                 Debug.Log("쉽게 부서질 영지가 있으면서 나는 영지를 가지고 있다");
             }
             else if(list.Contains((byte)GRole.eTYPE._3_MAGICIAN) && (BuildibleCount(AI.m_Card, AI.m_Build, AI.gold + 2) == 0 && Opponent.m_Card.Count > 1 || Opponent.m_Card.Count >= AI.m_Card.Count + 2 && AI.m_Card.Count < 4))
             {
-                i = (byte)GRole.eTYPE._3_MAGICIAN;
+                pick = (byte)GRole.eTYPE._3_MAGICIAN;
                 Debug.Log("상대가 나보다 카드가 2장이상 많으면");
             }
             else if(list.Contains((byte)GRole.eTYPE._8_WARLORD) && cheapest != GCard.eCARD.NONE && Opponent.IsDistructable())
             {
-                i = (byte)GRole.eTYPE._8_WARLORD;
+                pick = (byte)GRole.eTYPE._8_WARLORD;
                 Debug.Log("상대카드중 0로 부실수있다");
             }
-            else if (jumun != GRole.eTYPE.NONE)
+            else if (income_role != GRole.eTYPE.NONE)
             {
-                i = (byte)jumun;
+                pick = (byte)income_role;
                 Debug.Log("영지 1개 이상");
             }
             else if(list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.m_Card.Count < 3)
             {
-                i = (byte)GRole.eTYPE._7_ARCHITECT;
+                pick = (byte)GRole.eTYPE._7_ARCHITECT;
                 Debug.Log("지을 건물카드가 없다");
             }
             else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && Opponent.m_Role.Contains((byte)GRole.eTYPE._3_MAGICIAN))
             {
-                i = (byte)GRole.eTYPE._1_ASSASSIN;
+                pick = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("상대편이 카드바꾸려는거 방어");
             }
             else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN) && Random.value < 0.2f)
             {
-                i = (byte)GRole.eTYPE._1_ASSASSIN;
+                pick = (byte)GRole.eTYPE._1_ASSASSIN;
                 Debug.Log("20% 확률로 암살");
             }
             else if(list.Contains((byte)GRole.eTYPE._5_BISHOP) && my_cheapest != GCard.eCARD.NONE && Opponent.m_Role.Contains((byte)GRole.eTYPE._8_WARLORD))
             {
-                i = (byte)GRole.eTYPE._5_BISHOP;
+                pick = (byte)GRole.eTYPE._5_BISHOP;
                 Debug.Log("비숍 방어");
             }
             else if(list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.m_Card.Count < 2)
             {
-                i = (byte)GRole.eTYPE._7_ARCHITECT;
+                pick = (byte)GRole.eTYPE._7_ARCHITECT;
                 Debug.Log("지을 건물카드가 1장");
             }
             else
@@ -158,35 +157,35 @@ public class GAI : MonoBehaviour {
                 // The fallback prefers the King only when actor 0 goes first, then the Merchant,
                 // Assassin, Thief and Warlord; if none remain, the random pick stands.
                 if (list.Contains((byte)GRole.eTYPE._4_KING) && GServer.Instance.m_firstActorNr == 0)
-                    i = (byte)GRole.eTYPE._4_KING;
+                    pick = (byte)GRole.eTYPE._4_KING;
                 else if (list.Contains((byte)GRole.eTYPE._6_MERCHANT))
-                    i = (byte)GRole.eTYPE._6_MERCHANT;
+                    pick = (byte)GRole.eTYPE._6_MERCHANT;
                 else if (list.Contains((byte)GRole.eTYPE._1_ASSASSIN))
-                    i = (byte)GRole.eTYPE._1_ASSASSIN;
+                    pick = (byte)GRole.eTYPE._1_ASSASSIN;
                 else if (list.Contains((byte)GRole.eTYPE._2_THIEF))
-                    i = (byte)GRole.eTYPE._2_THIEF;
+                    pick = (byte)GRole.eTYPE._2_THIEF;
                 else if (list.Contains((byte)GRole.eTYPE._8_WARLORD))
-                    i = (byte)GRole.eTYPE._8_WARLORD;
+                    pick = (byte)GRole.eTYPE._8_WARLORD;
             }
         }
 
         // With 7 or 2 roles left only a pick is sent and NONE is passed as the put-aside slot;
         // otherwise a second role is chosen from what remains.
         if(list.Count == 7 || list.Count == 2)
-            AICommand(eOP_GAME.SELECT_CHAR, i, (byte)GRole.eTYPE.NONE);
+            AICommand(eOP_GAME.SELECT_CHAR, pick, (byte)GRole.eTYPE.NONE);
         else
         {
             // The chosen role is removed first, so the put-aside role can never equal the pick.
-            list.Remove(i);
+            list.Remove(pick);
             byte pop = list[Random.Range(0, list.Count)];
             if (m_Type > eTYPE.BASIC)
             {
                 List<byte> my_role_check = new List<byte>();
                 my_role_check.AddRange(AI.m_Role.ToArray());
-                my_role_check.Add(i);
-                if (list.Contains((byte)jumun_op) && count >=2)
+                my_role_check.Add(pick);
+                if (list.Contains((byte)op_income_role) && op_income_count >=2)
                 {
-                    pop = (byte)jumun_op;
+                    pop = (byte)op_income_role;
                     Debug.Log("DROP: 상대편 모스트 영지");
                 }
                 else if(list.Contains((byte)GRole.eTYPE._5_BISHOP) && my_role_check.Contains((byte)GRole.eTYPE._8_WARLORD) && cheapest != GCard.eCARD.NONE)
@@ -204,9 +203,9 @@ public class GAI : MonoBehaviour {
                     pop = (byte)GRole.eTYPE._8_WARLORD;
                     Debug.Log("DROP: 워로드");
                 }
-                else if(list.Contains((byte)jumun) && jumun != GRole.eTYPE.NONE)
+                else if(list.Contains((byte)income_role) && income_role != GRole.eTYPE.NONE)
                 {
-                    pop = (byte)jumun;
+                    pop = (byte)income_role;
                     Debug.Log("DROP: 영지");
                 }
                 else if(list.Contains((byte)GRole.eTYPE._7_ARCHITECT) && AI.m_Card.Count > 2 && Opponent.m_Card.Count <= 2)
@@ -238,7 +237,7 @@ public class GAI : MonoBehaviour {
                     pop = (byte)GRole.eTYPE._4_KING;
             }
             droppedRole.Add(pop);
-            AICommand(eOP_GAME.SELECT_CHAR, i, pop);
+            AICommand(eOP_GAME.SELECT_CHAR, pick, pop);
         }
     }
 
@@ -251,22 +250,22 @@ public class GAI : MonoBehaviour {
         List<byte> list = new List<byte>();
         list.AddRange(GServer.Instance.m_RoleSelector.list.ToArray());
 
-        int count = 0;
+        int op_income_count = 0;
         GCard.eCARD my_cheapest = CheapestBuildingToDestroy(AI.m_Build, 0);
-        GRole.eTYPE jumun_op = GCard.MostGoldBuilding(list, Opponent.m_Build, out count);
+        GRole.eTYPE op_income_role = GCard.MostGoldBuilding(list, Opponent.m_Build, out op_income_count);
         byte pop = list[Random.Range(0, list.Count)];
 
         float rand = Random.value;
         if (rand < 0.5f)
         {
-            if (count >= 2)
-                pop = (byte)jumun_op;
+            if (op_income_count >= 2)
+                pop = (byte)op_income_role;
             else if (AI.m_Card.Count >= Opponent.m_Card.Count + 2)
                 pop = (byte)GRole.eTYPE._3_MAGICIAN;
             else if (my_cheapest != GCard.eCARD.NONE && GCard.GoldBuildingCount(GCard.eTYPE.WARLORD, AI.m_Build) == 0)
                 pop = (byte)GRole.eTYPE._8_WARLORD;
-            else if (jumun_op != GRole.eTYPE.NONE)
-                pop = (byte)jumun_op;
+            else if (op_income_role != GRole.eTYPE.NONE)
+                pop = (byte)op_income_role;
             else if (AI.m_Card.Count > 2 && Opponent.m_Card.Count <= 2)
                 pop = (byte)GRole.eTYPE._7_ARCHITECT;
             else if (AI.gold > Opponent.gold + 2)
@@ -290,8 +289,8 @@ public class GAI : MonoBehaviour {
                 if (Random.value < 0.5f) return pop;
                 if (my_cheapest != GCard.eCARD.NONE)
                     pop = (byte)GRole.eTYPE._8_WARLORD;
-                else if (jumun_op != GRole.eTYPE.NONE)
-                    pop = (byte)jumun_op;
+                else if (op_income_role != GRole.eTYPE.NONE)
+                    pop = (byte)op_income_role;
             }
         }
 
@@ -432,7 +431,7 @@ public class GAI : MonoBehaviour {
     /// </summary>
     byte SelectTarget(List<byte> list)
     {
-        byte i = list[Random.Range(0, list.Count)];
+        byte target = list[Random.Range(0, list.Count)];
         if (m_Type > eTYPE.BASIC)
         {
             float chance = 0.85f;
@@ -443,13 +442,13 @@ public class GAI : MonoBehaviour {
             {
                 // Assumes the rival holds at least two roles; slot 1 may not be in the list.
                 if (list.Contains(Opponent.m_Role[0]))
-                    i = Opponent.m_Role[0];
+                    target = Opponent.m_Role[0];
                 else
-                    i = Opponent.m_Role[1];
+                    target = Opponent.m_Role[1];
             }
         }
 
-        return i;
+        return target;
     }
 
     public void AI_Build()
@@ -563,14 +562,14 @@ public class GAI : MonoBehaviour {
         // Does not apply above 6 buildings.
         if (AI.m_Build.Count > 6) return GCard.eCARD.NONE;
         GCard.eCARD result = GCard.eCARD.NONE;
-        int jum = 0;
+        int max_count = 0;
         for (GCard.eTYPE i = GCard.eTYPE.BISHOP; i < GCard.eTYPE.NUM; i++)
         {
             if (GCard.CardCount(AI.m_Card, i) == 0) continue;
-            if (GCard.GoldBuildingCount(i, AI.m_Build) > jum)
+            if (GCard.GoldBuildingCount(i, AI.m_Build) > max_count)
             {
                 result = BiggestCardToBuild(i);
-                jum = GCard.GoldBuildingCount(i, AI.m_Build);
+                max_count = GCard.GoldBuildingCount(i, AI.m_Build);
             }
         }
         // Holding the Architect always keeps the type-matching choice.

@@ -299,9 +299,9 @@ public class GCard
     {
         GRole.eTYPE role = GRole.eTYPE.NONE;
         count = 0;
-        for (GCard.eTYPE go = GCard.eTYPE.BISHOP; go < GCard.eTYPE.NUM; ++go)
+        for (GCard.eTYPE t = GCard.eTYPE.BISHOP; t < GCard.eTYPE.NUM; ++t)
         {
-            GRole.eTYPE type = GCard.RoleTypeByBuilding(go);
+            GRole.eTYPE type = GCard.RoleTypeByBuilding(t);
             //Remainになければ処理をスキップ
             if (!roleRemain.Contains((byte)type))
             {
@@ -309,10 +309,10 @@ public class GCard
             }
             // Only a strictly greater count wins. Ties keep the category checked first, and NONE
             // is returned when every count is 0.
-            if (GoldBuildingCount(go, build) > count)
+            if (GoldBuildingCount(t, build) > count)
             {
                 role = type;
-                count = GoldBuildingCount(go, build);
+                count = GoldBuildingCount(t, build);
             }
         }
         return role;

@@ -253,18 +253,18 @@ public class GCitadel : MonoBehaviour {
 			GPlayer warlord = GetByRole(GRole.eTYPE._8_WARLORD);
 			// Key 3 is the warlord's gold after paying the destruction cost.
 			warlord.SetGold((byte)param[(byte)3]);
-			GPlayer opponent = null;
+			GPlayer owner = null;
 			if (isOpponent) {
-				opponent = GetOpponent(warlord);
+				owner = GetOpponent(warlord);
 			} else {
-				opponent = warlord;
+				owner = warlord;
 			}
 
-			opponent.DestroyBuilding(destroyedCard);
+			owner.DestroyBuilding(destroyedCard);
 			// The Graves offer opens for the user, or for either side when no AI is running.
-			if (opponent.m_Build.Contains((byte)GCard.eCARD.GRAVES)) {
-				if(opponent.IsUser ||  GAI.Instance == null) {
-					GGraves.Instance.Init(opponent, destroyedCard);
+			if (owner.m_Build.Contains((byte)GCard.eCARD.GRAVES)) {
+				if(owner.IsUser ||  GAI.Instance == null) {
+					GGraves.Instance.Init(owner, destroyedCard);
 				}
 			}
 			// 파괴된 카드

@@ -191,16 +191,16 @@ public class GServer : MonoBehaviour
                     // Both hands are copied before either is cleared; clearing first would lose
                     // the cards being swapped.
                     var myCard = sp.m_Card.ToArray();
-                    var opCard = m_Players.Opponent(sp);
-                    var opCardAry = opCard.m_Card.ToArray();
+                    var op = m_Players.Opponent(sp);
+                    var opCard = op.m_Card.ToArray();
 
                     sp.m_Card.Clear();
-                    opCard.m_Card.Clear();
+                    op.m_Card.Clear();
 
-                    sp.m_Card.AddRange(opCardAry);
-                    opCard.m_Card.AddRange(myCard);
+                    sp.m_Card.AddRange(opCard);
+                    op.m_Card.AddRange(myCard);
 
-                    SendServerEvt(eGAME_SERVER_EVT.CHANGE, bAll, sp.m_Card.ToArray(), opCard.m_Card.ToArray());
+                    SendServerEvt(eGAME_SERVER_EVT.CHANGE, bAll, sp.m_Card.ToArray(), op.m_Card.ToArray());
                 }
                 else
                 {
@@ -219,14 +219,14 @@ public class GServer : MonoBehaviour
                 break;
 
             case eOP_GAME.DESTROY:
-                bool self = (bool)param[(byte)2];
+                bool isOpponent = (bool)param[(byte)2];
                 byte selectedCard = (byte)param[(byte)3];
 
                 m_Deck.Drop(selectedCard);
 
-                // Here self marks a building of the opponent being destroyed: the opponent's built
-                // list loses the card and this player pays the cost.
-                if (self)
+                // For the opponent's building, the opponent's built list loses the card; either way
+                // this player pays the cost.
+                if (isOpponent)
                 {
                     //상대방이 가진 카드를 파괴 시킨 경우...
                     //상대방의 돈 정보를 바꿔줌 
@@ -236,7 +236,7 @@ public class GServer : MonoBehaviour
                     sp.gold -= GCard.DESTROY_GOLD(op.m_Build, (GCard.eCARD)selectedCard);
 
                     op.m_Build.Remove(selectedCard);
-                    SendServerEvt(eGAME_SERVER_EVT.DESTROY, self, selectedCard, (byte)sp.gold);
+                    SendServerEvt(eGAME_SERVER_EVT.DESTROY, isOpponent, selectedCard, (byte)sp.gold);
                 }
                 else
                 {
@@ -245,7 +245,7 @@ public class GServer : MonoBehaviour
                     sp.gold -= GCard.DESTROY_GOLD(sp.m_Build, (GCard.eCARD)selectedCard);
 
                     sp.m_Build.Remove(selectedCard);
-                    SendServerEvt(eGAME_SERVER_EVT.DESTROY, self, selectedCard, (byte)sp.gold);
+                    SendServerEvt(eGAME_SERVER_EVT.DESTROY, isOpponent, selectedCard, (byte)sp.gold);
                 }
                 break;
 
