@@ -60,8 +60,8 @@ public class GAI : MonoBehaviour {
 
         GCard.eCARD cheapest = CheapestBuildingToDestroy(Opponent.m_Build, 0);
         GCard.eCARD my_cheapest = CheapestBuildingToDestroy(AI.m_Build, 0);
-        int income_count = 0;
-        int op_income_count = 0;
+        int income_count;
+        int op_income_count;
         GRole.eTYPE income_role = GCard.MostGoldBuilding(list, AI.m_Build, out income_count);
         GRole.eTYPE op_income_role = GCard.MostGoldBuilding(list, Opponent.m_Build, out op_income_count);
 
@@ -250,7 +250,7 @@ public class GAI : MonoBehaviour {
         List<byte> list = new List<byte>();
         list.AddRange(GServer.Instance.m_RoleSelector.list.ToArray());
 
-        int op_income_count = 0;
+        int op_income_count;
         GCard.eCARD my_cheapest = CheapestBuildingToDestroy(AI.m_Build, 0);
         GRole.eTYPE op_income_role = GCard.MostGoldBuilding(list, Opponent.m_Build, out op_income_count);
         byte pop = list[Random.Range(0, list.Count)];

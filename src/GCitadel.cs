@@ -253,7 +253,7 @@ public class GCitadel : MonoBehaviour {
 			GPlayer warlord = GetByRole(GRole.eTYPE._8_WARLORD);
 			// Key 3 is the warlord's gold after paying the destruction cost.
 			warlord.SetGold((byte)param[(byte)3]);
-			GPlayer owner = null;
+			GPlayer owner;
 			if (isOpponent) {
 				owner = GetOpponent(warlord);
 			} else {

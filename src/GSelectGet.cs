@@ -72,8 +72,6 @@ public class GSelectGet : MonoBehaviour
     {
         GSound.Instance.Play(eSOUND._0_BUTTON);
 
-        GPlayer p = GCitadel.Instance.pUser;
-
         if (selected.Contains((byte)i))
         {
             selected.Remove((byte)i);
