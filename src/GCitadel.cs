@@ -317,7 +317,7 @@ public class GCitadel : MonoBehaviour {
 					Instance.ui_Warning.Set(GLangauge.TEXT(GLangauge.eCODE.USE_GRAVES));
 				}
 			}
-			// 1. Close Graves
+			// Close Graves
 			GGraves.Instance.transform.GetChild(0).gameObject.SetActive(false);
 		} break;
 		case eGAME_SERVER_EVT.BLACKSMITHY: {
