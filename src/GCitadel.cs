@@ -80,22 +80,22 @@ public class GCitadel : MonoBehaviour {
 		eGAME_SERVER_EVT evt = (eGAME_SERVER_EVT)(byte)param[(byte)0];
 		switch(evt) {
 		case eGAME_SERVER_EVT.GAME_START: {
-			string pUserName = (string)param[(byte)1];
-			string pOpponentName = (string)param[(byte)2];
+			string seat0Name = (string)param[(byte)1];
+			string seat1Name = (string)param[(byte)2];
 
-			byte[] pUserCard = param[(byte)3] as byte[];
-			byte[] pOpponentCard = param[(byte)4] as byte[];
+			byte[] seat0Card = param[(byte)3] as byte[];
+			byte[] seat1Card = param[(byte)4] as byte[];
 
 			// Seat order follows the server, not the local player: index 0 is whoever the server
 			// listed first, so players[] may hold the opponent at 0 and the user at 1.
-			if (pUserName == GWin_Lobby.Instance.m_strNickName) {
-				pUser.Init(pUserName, 0, pUserCard);
-				pOpponent.Init(pOpponentName, 1, pOpponentCard);
+			if (seat0Name == GWin_Lobby.Instance.m_strNickName) {
+				pUser.Init(seat0Name, 0, seat0Card);
+				pOpponent.Init(seat1Name, 1, seat1Card);
 				players[0] = pUser;
 				players[1] = pOpponent;
 			} else {
-				pOpponent.Init(pUserName, 0, pUserCard);
-				pUser.Init(pOpponentName, 1, pOpponentCard);
+				pOpponent.Init(seat0Name, 0, seat0Card);
+				pUser.Init(seat1Name, 1, seat1Card);
 				players[0] = pOpponent;
 				players[1] = pUser;
 			}
