@@ -1,7 +1,7 @@
 // Stand-in for the Photon client library (ExitGames.Client.Photon): a peer that talks to the game
 // server stand-in over TCP. Callbacks wait in a queue until Service() hands them to the listener on
-// the caller's thread. Parameters travel as Dictionary<byte, object> of byte, bool, short, int,
-// float, string (null too), byte[] and int[]; an enum travels as its underlying number.
+// the caller's thread. Parameters travel as Dictionary<byte, object> of byte, bool, int, float,
+// string (null too) and byte[]; an enum travels as its underlying number.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -55,15 +55,10 @@ namespace ExitGames.Client.Photon
                     case null: w.Write((byte)0); break;
                     case byte b: w.Write((byte)1); w.Write(b); break;
                     case bool b: w.Write((byte)2); w.Write(b); break;
-                    case short i: w.Write((byte)3); w.Write(i); break;
                     case int i: w.Write((byte)4); w.Write(i); break;
                     case float f: w.Write((byte)5); w.Write(f); break;
                     case string str: w.Write((byte)6); w.Write(str); break;
                     case byte[] a: w.Write((byte)7); w.Write(a.Length); w.Write(a); break;
-                    case int[] a:
-                        w.Write((byte)8); w.Write(a.Length);
-                        foreach (var i in a) w.Write(i);
-                        break;
                     default: throw new NotSupportedException(v.GetType().Name);
                 }
             }
@@ -94,16 +89,10 @@ namespace ExitGames.Client.Photon
                     case 0: param[key] = null; break;
                     case 1: param[key] = r.ReadByte(); break;
                     case 2: param[key] = r.ReadBoolean(); break;
-                    case 3: param[key] = r.ReadInt16(); break;
                     case 4: param[key] = r.ReadInt32(); break;
                     case 5: param[key] = r.ReadSingle(); break;
                     case 6: param[key] = r.ReadString(); break;
                     case 7: param[key] = r.ReadBytes(r.ReadInt32()); break;
-                    case 8:
-                        var a = new int[r.ReadInt32()];
-                        for (int i = 0; i < a.Length; i++) a[i] = r.ReadInt32();
-                        param[key] = a;
-                        break;
                 }
             }
             return Tuple.Create(kind, code, param);
